@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class Tower : Character
+{
+    public AITowerComponent ai;
+    public tk2dSprite turretSprite;
+
+    /// <summary>
+    /// Towers never move and always count as land units.
+    /// </summary>
+    public Tower(GameObject go, float goHp, int towerType, tk2dSprite towerSprite, tk2dSprite turret, AITowerComponent aiComponent)
+    {
+        walkSpeed = 0f;
+        theGO = go;
+        hp = goHp;
+        type = towerType;
+        unitType = (int)UNIT_TYPE.UT_LAND;
+        theSprite = towerSprite;
+        turretSprite = turret;
+        ai = aiComponent;
+	}
+	
+	public void Update()
+	{
+		if(speedBuffDuration > 0)
+		{
+			speedBuffDuration -= Time.deltaTime;
+			if(speedBuffDuration <= 0f)
+			{
+				SetSpeedValue(1f, 0f);
+			}
+		}
+	}
+	
+	public void SetSpeedValue(float val, float dur)
+	{
+		// Ending a buff multiplies the shot timer back by the old factor, and starting one divides
+		// it, so the fire timing keeps pace with the speed change.
+		if(dur == 0)//manage Timer so it wont be delayed
+		{
+			ai.timerSinceLastShot *= val;
+		}
+		else
+		{
+			ai.timerSinceLastShot /= val;
+		}
+		SetSpeedBuffValue(val, dur);
+	}
+}
