@@ -192,7 +192,8 @@ public class AITowerComponent : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Takes the first creep in list order that is in range, not the nearest one.
+	/// Takes the first creep in list order that is in range and of a unit type the tower attacks, not
+	/// the nearest one.
 	/// </summary>
 	void SetNewTarget()
 	{
@@ -210,7 +211,7 @@ public class AITowerComponent : MonoBehaviour
 				radiusVal = tDebugComp.attackRadius[towerComp.GetTowerLevel()];
 			}
 
-			if (dist < radiusVal)
+			if (dist < radiusVal && towerComp.AllowToAttackThisCreep((UNIT_TYPE) creepComp.theCreep.unitType))
 			{
 				currentTarget = creepComp;
 				break;

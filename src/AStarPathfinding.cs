@@ -18,7 +18,7 @@ public class AStarNode
 		
 		g = movementCost;
 		h = heuristic;
-		// f is fixed when the node is built. Later changes to g do not update it.
+		// f is set here and again whenever a cheaper route changes g.
 		f = g + h;
 		parentPos = parentPosition;
 	}
@@ -110,8 +110,8 @@ public class AStarPathfinding
 					}
 						
 					// speedBuffValue scales the time between attacks. For example, a 2 s timer
-					// with a 1.5 buff waits 3 s.
-					timerSinceLastShot = curTimer * creepComp.theCreep.speedBuffValue;
+					// with a 0.5 slow waits 4 s.
+					timerSinceLastShot = curTimer / creepComp.theCreep.speedBuffValue;
 					currentAttackTargetCreep.DamageTaken(curDmg);
 				}
 
@@ -123,9 +123,7 @@ public class AStarPathfinding
 					ignoreCreep = !DebugHelper.instance.debugCreepComp[creepComp.GetDebugCreepNum()].attackSatpam;
 				}
 
-				// The local ignoreCreep set just above is not used in this test. Only the field
-				// value counts.
-				if (creepComp.ignoreCreepNPC || (dist >= 0.5f && dist <= 3))
+				if (ignoreCreep || (dist >= 0.5f && dist <= 3))
 				{
 					creepComp.theCreep.ForceMove(creepComp.transform.localPosition, currentAttackTargetCreep.transform.localPosition);
 				}
@@ -143,7 +141,7 @@ public class AStarPathfinding
 						curTimer = DebugHelper.instance.debugCreepComp[(int) creepComp.creepType].weaponTimer;
 					}
 					
-					timerSinceLastShot = curTimer * creepComp.theCreep.speedBuffValue;
+					timerSinceLastShot = curTimer / creepComp.theCreep.speedBuffValue;
 					currentAttackTarget.DamageTaken(curDmg);
 				}
 			}
@@ -155,7 +153,7 @@ public class AStarPathfinding
 					
 					// Keeps the timer full while walking, so the first attack comes one full
 					// period after contact.
-					timerSinceLastShot = creepComp.theCreep.weaponTimer * creepComp.theCreep.speedBuffValue;
+					timerSinceLastShot = creepComp.theCreep.weaponTimer / creepComp.theCreep.speedBuffValue;
 				}
 			}
 		}
@@ -361,11 +359,11 @@ public class AStarPathfinding
 				{
 					if (openList[i].row == node.row && openList[i].column == node.column)
 					{
-						// A cheaper route updates g and parentPos only. f and parent stay at their
-						// old values.
+						// A cheaper route updates g, f and parentPos.
 						if (openList[i].g > node.g)
 						{
 							openList[i].g = node.g;
+							openList[i].f = node.f;
 							openList[i].parentPos = parentPos;
 						}
 						

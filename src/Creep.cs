@@ -312,16 +312,9 @@ public class Creep : Character
 	
 	public void SetSpeedValue(float val, float dur)
 	{
-		// A zero duration means the buff is ending, so the timer is multiplied by the old factor
-		// to undo the earlier division.
-		if(dur == 0)//manage Timer so it wont be delayed
-		{
-			ai.timerSinceLastShot *= val;
-		}
-		else
-		{
-			ai.timerSinceLastShot /= val;
-		}
+		// The timer is multiplied by the old factor and divided by the new one, so ending a buff
+		// undoes the earlier division and the same buff applied again leaves it as it is.
+		ai.timerSinceLastShot = ai.timerSinceLastShot * speedBuffValue / val;//manage Timer so it wont be delayed
 		SetSpeedBuffValue(val, dur);
 	}
 	

@@ -156,13 +156,13 @@ public class CreepComponent : MonoBehaviour
 	
 	public void SetSpeedValue(float val, float dur)
 	{
-		// Speed changes apply only when canstatus is false; SetHealthValue uses the opposite test.
+		// Speed changes apply only when canstatus (immune to destats) is false; SetHealthValue uses the same test.
 		bool canstatus = immuneToDestats;
 		if(GameEngine.instance.UseDebugHelperValue())
     	{	
     		int num = GetDebugCreepNum();
 			CreepDebugComp debug = DebugHelper.instance.debugCreepComp[num];
-    		canstatus = !debug.immuneToDestats;
+    		canstatus = debug.immuneToDestats;
 		}
 		// A value of 1 is the neutral reset and is ignored here; expiry is handled inside Creep.
 		if(!canstatus && val != 1f)
@@ -178,9 +178,9 @@ public class CreepComponent : MonoBehaviour
     	{	
     		int num = GetDebugCreepNum();
 			CreepDebugComp debug = DebugHelper.instance.debugCreepComp[num];
-    		canstatus = !debug.immuneToDestats;
+    		canstatus = debug.immuneToDestats;
 		}
-		if(canstatus && val != 1f)
+		if(!canstatus && val != 1f)
 		{
 			theCreep.SetHealthValue(val, dur);
 			if(wearCustomeOnBuff)

@@ -317,6 +317,7 @@ public class GameEngine : MonoBehaviour {
 				if (instance.UseDebugHelperValue()) {
 					dropAmount = DebugHelper.instance.debugCreepComp[cc.GetDebugCreepNum()].dropAmount;
 				}
+				PlayerComponent.instance.AddBuildMoney(dropAmount);
 				
 				creepsList.RemoveAt(i);
 				Destroy(cc.gameObject);

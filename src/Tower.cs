@@ -34,16 +34,9 @@ public class Tower : Character
 	
 	public void SetSpeedValue(float val, float dur)
 	{
-		// Ending a buff multiplies the shot timer back by the old factor, and starting one divides
-		// it, so the fire timing keeps pace with the speed change.
-		if(dur == 0)//manage Timer so it wont be delayed
-		{
-			ai.timerSinceLastShot *= val;
-		}
-		else
-		{
-			ai.timerSinceLastShot /= val;
-		}
+		// The shot timer is multiplied by the old factor and divided by the new one, so the fire
+		// timing keeps pace with the speed change and ending a buff undoes it.
+		ai.timerSinceLastShot = ai.timerSinceLastShot * speedBuffValue / val;//manage Timer so it wont be delayed
 		SetSpeedBuffValue(val, dur);
 	}
 }

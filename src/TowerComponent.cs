@@ -763,7 +763,7 @@ public class TowerComponent : MonoBehaviour
         {
             direction = "Right";
         }
-        else if (dir.x < margin && dir.y >= -margin && dir.y <= margin)
+        else if (dir.x < -margin && dir.y >= -margin && dir.y <= margin)
         {
             direction = "Right";
             flipX = true;
