@@ -13,6 +13,14 @@ public enum CREEP_TYPE
     CT_FIREWORK,
     CT_ENEMY_MAX,
     #endregion
+    #region debug rows
+    /// <summary>
+    /// Rows of the debug creep table after the enemies (CreepComponent.GetDebugCreepNum): the
+    /// guard types share row 10 and CT_AHOK has row 11.
+    /// </summary>
+    ZOMBIE_SATPAM = 10,
+    ZOMBIE_AHOK = 11,
+    #endregion
     #region npc
     /// <summary>
     /// Each group has its own range. Each *_MAX is one past its group's last value, e.g. CT_NPC_MAX

@@ -424,34 +424,34 @@ public class DebugHelper : MonoBehaviour
 	public void SetNPCActive(string name){
 		switch(name){
 			case "NPCBigboss":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_BIGBOSS);
+				SetNPCNumActive((int)CREEP_TYPE.CT_BIGBOSS);
 			break;
 			case "NPCInmate/Broke":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_BROKE);
+				SetNPCNumActive((int)CREEP_TYPE.CT_BROKE);
 			break;
 			case "NPCCourier":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_COURIER);
+				SetNPCNumActive((int)CREEP_TYPE.CT_COURIER);
 			break;
 			case "NPCFat":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_FAT);
+				SetNPCNumActive((int)CREEP_TYPE.CT_FAT);
 			break;
 			case "NPCMob":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_MOB);
+				SetNPCNumActive((int)CREEP_TYPE.CT_MOB);
 			break;
 			case "NPCBeggar/Moneyless":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_MONEYLESS);
+				SetNPCNumActive((int)CREEP_TYPE.CT_MONEYLESS);
 			break;
 			case "NPCDropOut/Riot":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_RIOT);
+				SetNPCNumActive((int)CREEP_TYPE.CT_RIOT);
 			break;
 			case "NPCState/Suit":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_SUIT);
+				SetNPCNumActive((int)CREEP_TYPE.CT_SUIT);
 			break;
 			case "NPCDeskfan":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_DESKFAN);
+				SetNPCNumActive((int)CREEP_TYPE.CT_DESKFAN);
 			break;
 			case "NPCFirework":
-				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_FIREWORK);
+				SetNPCNumActive((int)CREEP_TYPE.CT_FIREWORK);
 			break;
 			case "NPCAhok":
 				SetNPCNumActive((int)CREEP_TYPE.ZOMBIE_AHOK);
@@ -476,16 +476,16 @@ public class DebugHelper : MonoBehaviour
 				SetTowerNumActive((int)TOWER_TYPE.TT_PAPERPLANE);
 			break;
 			case "TowerPencilThrower":
-				SetTowerNumActive((int)TOWER_TYPE.TT_PENCIL_THROWER);
+				SetTowerNumActive((int)TOWER_TYPE.TT_PENCILTHROWER);
 			break;
 			case "TowerPopsoda":
 				SetTowerNumActive((int)TOWER_TYPE.TT_POPSODA);
 			break;
 			case "TowerScienceLab":
-				SetTowerNumActive((int)TOWER_TYPE.TT_LAB);
+				SetTowerNumActive((int)TOWER_TYPE.TT_SCIENCELAB);
 			break;
 			case "TowerSecurity":
-				SetTowerNumActive((int)TOWER_TYPE.TT_SECURITY);
+				SetTowerNumActive((int)TOWER_TYPE.TT_SECURITYPOST);
 			break;
 			
 			case "TowerLevel1":
@@ -514,7 +514,6 @@ public class DebugHelper : MonoBehaviour
 			}
 		}
 		
-		// Unlike ShowNPCMenu, this does not reset npcButtonImmuneToDestats.
 		npcSliderWalkSpeed.Reset();
 		npcSliderKillDropAmount.Reset();
 		npcSliderHP.Reset();
@@ -523,6 +522,7 @@ public class DebugHelper : MonoBehaviour
 		npcSliderAttackRadius.Reset();
 		npcSliderSpawnTime.Reset();
 		npcButtonAttackSatpam.Reset();
+		npcButtonImmuneToDestats.Reset();
 		npcButtonUnitType.Reset();
 		npcButtonUnitAttackType.Reset();
 	}
@@ -570,6 +570,7 @@ public class DebugHelper : MonoBehaviour
 		towerSliderWeaponDamage.Reset();
 		towerSliderWeaponTimer.Reset();
 		towerSliderAttackRadius.Reset();
+		towerSliderAoeTargetRadius.Reset();
 	}
 	
 }

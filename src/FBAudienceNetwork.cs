@@ -151,6 +151,12 @@ public class FBAudienceNetwork : MonoBehaviour {
 		nativeAd = _nativeAd;
 		currentTimeSinceLastNativeCreationAttempt = maxTimeToRefreshNativeAd;
 
+		_nativeAd.NativeAdDidLoad = (() =>
+		                              {
+			Debug.Log("Native ad loaded.");
+			isNativeLoaded = true;
+		});
+
 		_nativeAd.NativeAdDidFailWithError = ((string error) =>
 		                                       {
 			Debug.Log("========= Native ad failed to load with error: " + error);
@@ -168,7 +174,7 @@ public class FBAudienceNetwork : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// No load callback sets this flag for native ads, so it stays false.
+	/// True once the native ad has loaded (NativeAdDidLoad, set in CreateNative).
 	/// </summary>
 	public bool IsNativeLoaded () {
 		return isNativeLoaded;

@@ -298,7 +298,7 @@ public class GeneralHelper : MonoBehaviour {
 		iTween.PunchScale (obj, iTween.Hash ("x", x, "y", y, "time", time, "delay", delay, "easetype", "linear", "looptype", loopType));
 	}
 
-	public void MoveToObject (GameObject obj, float x, float y, bool isLocal, float time, GameObject completeObj, string completeCb)
+	public void MoveToObject (GameObject obj, float x, float y, bool isLocal, float time, GameObject completeObj, string completeCb = null)
 	{
 		iTween.MoveTo (obj, iTween.Hash ("x", x, "y", y, "time", time, "islocal", isLocal , "easetype", "linear", "oncompletetarget", completeObj, "oncomplete", completeCb));
 	}

@@ -113,12 +113,27 @@ public class GlobalHelper : MonoBehaviour {
 	{
 	}
 
+	/// <summary>
+	/// Shows the leaderboard; a player not yet signed in is signed in first and sees it once that
+	/// succeeds.
+	/// </summary>
 	public void DisplayLoaderboards ()
 	{
+		if (Social.localUser.authenticated)
+		{
+			Social.ShowLeaderboardUI();
+			return;
+		}
+		Social.localUser.Authenticate((bool success) => {
+			Debug.Log("Google Play login: " + success);
+			if (success)
+				Social.ShowLeaderboardUI();
+		});
 	}			
 
 	public void LoginGooglePlay()
     {
+        Social.localUser.Authenticate((bool success) => Debug.Log("Google Play login: " + success));
     }    
 
     public void RequestInterstitialAd()
@@ -274,11 +289,10 @@ public class GlobalHelper : MonoBehaviour {
         else
         {
             this.lastResponseFb = "Login was successful!";
+            // Only a successful login hides the button, saves the id and goes on to a waiting
+            // share; an error or a cancel stops here.
+            ActionAfterFbLogin ();
         }
-
-        // Runs on error or cancel as well as success, so the button hide and id save happen
-        // regardless of result.
-        ActionAfterFbLogin ();
     }
 
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class ProjectileComponent : MonoBehaviour
 {
 	public TowerComponent towerComp;
-	public PROJECTILE_MOVEMENT movement = PROJECTILE_MOVEMENT.PROJECTILE_MOVEMENT_STRAIGHT;
+	public PROJECTILE_MOVEMENT movement = PROJECTILE_MOVEMENT.PM_SPIRAL;
 	
 	public float speed = 0f;
 	public float angle = 0f;
