@@ -161,6 +161,7 @@ public class AITowerComponent : MonoBehaviour
 						creepComp.endGridAi = targetVal;
 						
 						creepComp.theCreep.hp = creepComp.hp;
+						creepComp.theCreep.nonStatusAffectedHp = creepComp.hp;
 						creepComp.theCreep.weaponTimer = creepComp.weaponTimer;
 						creepComp.theCreep.weaponDamage = creepComp.weaponDamage;
 						
