@@ -317,7 +317,9 @@ public class GameEngine : MonoBehaviour {
 				if (instance.UseDebugHelperValue()) {
 					dropAmount = DebugHelper.instance.debugCreepComp[cc.GetDebugCreepNum()].dropAmount;
 				}
-				PlayerComponent.instance.AddBuildMoney(dropAmount);
+				// Only a killed creep pays its drop; one that reached the goal was charged its miss.
+				if (cc.theCreep.hp <= 0)
+					PlayerComponent.instance.AddBuildMoney(dropAmount);
 				
 				creepsList.RemoveAt(i);
 				Destroy(cc.gameObject);

@@ -1,0 +1,205 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+// Jobs 10-14 of shared/DESIGN.md (game over, saves, donate, ads, debug menu) and the wave rules they rest on.
+public class ServiceTests {
+	// What the game prints while the lines run.
+	static string Output(params string[] lines) {
+		TextWriter console = Console.Out;
+		StringWriter text = new StringWriter();
+		Console.SetOut(text);
+		try {
+			Game.Run(lines);
+		} finally {
+			Console.SetOut(console);
+		}
+		return text.ToString();
+	}
+
+	static string SaveFile() {
+		return File.ReadAllText(Path.Combine(Application.persistentDataPath, "player.txt"));
+	}
+
+	// Job 10: the game over screen's labels and high score, then each of its buttons.
+	[Fact]
+	public void GameOverScreenShowsTheScoreAndItsButtonsWork() {
+		GameEngine ge = Game.Play();
+		// Past the first countdown bar, on wave 3.
+		Game.Run("wait 1.2");
+		ge.waveNumber = 3;
+		Game.Run("press GameEngine UnitButtonPressed01", "tap 5 5");
+		Assert.Single(ge.towersQueueList);
+		Game.Run("press GameEngine SetGameOver");
+		Assert.True(ge.isGamePaused);
+		Assert.Equal("3", ge.endGameTextDayServiced.text);
+		Assert.Equal("15", ge.endGameTextBudgetSaved.text);
+		Assert.Equal("15", ge.endGameTextHighscore.text);
+		Assert.Contains("u_highscore\t15", SaveFile());
+		Assert.False(ge.endGameRetryButtonCollider.enabled);
+		Game.Run("wait 1.1");
+		Assert.True(ge.endGameRetryButtonCollider.enabled && ge.endGameShareButtonCollider.enabled);
+
+		string posted = Output("press GameEngine ShareToFb", "wait 0.2");
+		Assert.Contains("photo posted", posted);
+		Assert.True(new FileInfo(Path.Combine(Application.persistentDataPath, "screenshot.png")).Length > 0);
+		Assert.Equal("100001", PlayerComponent.instance.fbid);
+		Assert.Contains("u_fbid\t100001", SaveFile());
+		Assert.False(ImageHelper.instance.isTakingScreenshot);
+		Assert.Contains("Open URL: http://twitter.com/intent/tweet?text=Bantu", Output("press GameEngine ShareToTwitter"));
+		Assert.Contains("leaderboard shown", Output("press GameEngine DisplayLoaderboards"));
+
+		Game.Run("press GameEngine RetryGame");
+		Assert.Empty(ge.towersQueueList);
+		Assert.Equal(0, ge.waveNumber);
+		Assert.True(ge.isGamePaused);
+		Game.Run("wait 1.1");
+		Assert.False(ge.isGamePaused);
+		Assert.Equal("20", ge.buildMoneyText.text);
+		Assert.False(ge.endGameObjectMeter.activeSelf);
+		// Wave 1 saves nothing: the high score is kept.
+		Game.Run("press GameEngine SetGameOver");
+		Assert.Equal("0", ge.endGameTextBudgetSaved.text);
+		Assert.Equal("15", ge.endGameTextHighscore.text);
+		Game.Run("wait 1.1", "press GameEngine BackToTitle");
+		Assert.Equal("Title", Host.SceneName);
+	}
+
+	// Job 11: high score, donated flag and Facebook id saved in one run are loaded in the next.
+	[Fact]
+	public void SavedValuesAreLoadedOnTheNextRun() {
+		Game.Play();
+		PlayerComponent player = PlayerComponent.instance;
+		player.SaveHighscore(42f);
+		player.SaveFbId("555");
+		player.isDonated = true;
+		player.SaveNow(player.saveFile);
+
+		Game.Play(keepSave: true);
+		Assert.NotSame(player, PlayerComponent.instance);
+		Assert.Equal(42f, PlayerComponent.instance.highScore);
+		Assert.True(PlayerComponent.instance.isDonated);
+		Assert.Equal("555", PlayerComponent.instance.fbid);
+	}
+
+	// Job 12: the donate page and the purchase: declined changes nothing; paid donates, saves and stops the ads.
+	[Fact]
+	public void DonatingMarksThePlayerDonatedAndRetryShowsNoAd() {
+		GameEngine ge = Game.Play();
+		Game.Run("press GameEngine ShowDonate");
+		Assert.True(ge.goDonatePage.activeSelf);
+		Game.Run("press GameEngine DoDonate");
+		Assert.False(ge.goDonatePage.activeSelf);
+		Assert.False(PlayerComponent.instance.isDonated);
+		Assert.Contains("u_donated\tFalse", SaveFile());
+
+		UnityPurchasing.PayNextPurchase();
+		Game.Run("press GameEngine ShowDonate", "press GameEngine DoDonate");
+		Assert.True(PlayerComponent.instance.isDonated);
+		Assert.Contains("u_donated\tTrue", SaveFile());
+		Assert.True(AdmobHelper.instance.IsInterstitialLoaded());
+		Assert.DoesNotContain("shown", Output("press GameEngine RetryGame"));
+		Assert.Equal(2, GlobalHelper.instance.timeToWatchVideoAd);
+	}
+
+	// Job 13: retries show interstitial, interstitial, then the rewarded video, whose end shows an interstitial.
+	[Fact]
+	public void RetriesRotateInterstitialsAndTheRewardedVideo() {
+		GameEngine ge = Game.Play();
+		Assert.True(AdmobHelper.instance.IsInterstitialLoaded());
+		Assert.Contains("interstitial shown: admob-interstitial", Output("press GameEngine RetryGame"));
+		Assert.Contains("interstitial shown: admob-interstitial", Output("press GameEngine RetryGame"));
+		string third = Output("press GameEngine RetryGame");
+		Assert.Contains("rewarded video shown", third);
+		Assert.Contains("interstitial shown: admob-interstitial", third.Substring(third.IndexOf("rewarded video shown")));
+		Assert.Equal(2, GlobalHelper.instance.timeToWatchVideoAd);
+	}
+
+	// Job 13: new Admob ids from the server and the Audience Network's three formats each end loaded.
+	[Fact]
+	public void AdsFromBothNetworksLoad() {
+		Game.Play();
+		string admob = Output("press AdmobHelper UpdateAdmobIdFromServer b2 i2 n2 c2");
+		AdmobHelper ads = AdmobHelper.instance;
+		Assert.True(ads.admobBannerLoaded && ads.admobNativeLoaded && ads.admobCustomNativeLoaded);
+		Assert.True(ads.IsInterstitialLoaded());
+		Assert.Contains("banner shown: b2", admob);
+		Assert.Contains("native ad shown: n2", admob);
+		Assert.Contains("interstitial shown: i2", Output("press AdmobHelper ShowInterstitial"));
+
+		string fan = Output("press FBAudienceNetwork CreateBanner", "press FBAudienceNetwork CreateInterstitial", "press FBAudienceNetwork CreateNative");
+		Assert.Contains("audience network banner shown: fan-banner", fan);
+		Assert.True(FBAudienceNetwork.instance.IsInterstitialLoaded());
+		Assert.True(FBAudienceNetwork.instance.IsNativeLoaded());
+		Assert.Contains("audience network interstitial shown", Output("press FBAudienceNetwork ShowInterstitial"));
+	}
+
+	// Job 14: the debug menu pauses, its submenus show and edit the values, exit restarts, continue resumes.
+	[Fact]
+	public void DebugMenuEditsTuningValuesAndRestartsOrResumes() {
+		GameEngine ge = Game.Play(debug: true);
+		DebugHelper dh = DebugHelper.instance;
+		Game.Run("wait 1.2", "press DebugMenu ShowDebugMenu");
+		Assert.Equal(1, ge.waveNumber);
+		Assert.True(ge.isGamePaused && dh.debugMenu.activeSelf);
+
+		Game.Run("press DebugMenu ShowNPCMenu", "press DebugMenu SetNPCActive NPCFat");
+		Assert.Equal((int)CREEP_TYPE.CT_FAT, dh.npcCurrentlySelected);
+		Assert.Equal("1.5", dh.npcSliderWalkSpeed.label.text);
+		Game.Run("press npcSliderWalkSpeed OnValueChange 4", "press npcButtonImmuneToDestats OnToggle");
+		Assert.Equal(4f, dh.debugCreepComp[(int)CREEP_TYPE.CT_FAT].walkSpeed);
+		Assert.Equal("4", dh.npcSliderWalkSpeed.label.text);
+		Assert.Equal("True", dh.npcButtonImmuneToDestats.label.text);
+		// Issue 8, item 9: another NPC's selection shows its own values.
+		Game.Run("press DebugMenu SetNPCActive NPCCourier");
+		Assert.Equal("3", dh.npcSliderWalkSpeed.label.text);
+		Assert.Equal("False", dh.npcButtonImmuneToDestats.label.text);
+
+		Game.Run("press DebugMenu ExitNPCMenu", "press DebugMenu ShowTowerMenu", "press DebugMenu SetNPCActive TowerIcecube");
+		Assert.True(dh.towerMenu.activeSelf);
+		Game.Run("press towerSliderAoeTargetRadius OnValueChange 3");
+		Assert.Equal(3f, dh.debugTowerComp[(int)TOWER_TYPE.TT_ICECUBE].aoeTargetRadius[0]);
+		Game.Run("press DebugMenu SetNPCActive TowerLevel2");
+		Assert.Equal("1.5", dh.towerSliderAoeTargetRadius.label.text);
+
+		Game.Run("press DebugMenu ExitTowerMenu", "press DebugMenu ShowGameMenu");
+		Assert.True(dh.gameMenu.activeSelf);
+		Assert.Equal("5", dh.gameSliderTotalEnemy.label.text);
+		Game.Run("press DebugMenu ExitDebugMenuAndContinue");
+		Assert.False(ge.isGamePaused || dh.debugMenu.activeSelf);
+		Assert.Equal(1, ge.waveNumber);
+
+		Game.Run("press DebugMenu ShowDebugMenu", "press DebugMenu ExitDebugMenu");
+		Assert.False(ge.isGamePaused);
+		Assert.Equal(0, ge.waveNumber);
+		// The debug wave: all of the first creep type, which wave 1's table never spawns.
+		Game.Run("wait 13.5");
+		Assert.NotEmpty(ge.creepsList);
+		Assert.All(ge.creepsList, cc => Assert.Equal(CREEP_TYPE.CT_BIGBOSS, cc.creepType));
+	}
+
+	// Rules (issue 6): the budget counts the full pass after a wrap; spawning stops at the wave's count.
+	[Fact]
+	public void BudgetCountsWrappedPassesAndSpawningStopsAtTheCount() {
+		GameEngine ge = Game.Play();
+		WaveHelper waves = WaveHelper.instance;
+		// Waves 1..50 earn 5 + 10 + 10 + 15 + 46 * 20 = 960.
+		for (int i = 0; i < 50; i++)
+			ge.GoToNextWave();
+		Assert.Equal(940, waves.GetBudgetSaved(ge.waveNumber - 1, ge.maxWaves, ge.currentMultiplierIncrement, ge.totalWavesForMultiplierIncrement));
+		ge.GoToNextWave();
+		ge.GoToNextWave();
+		Assert.Equal(2, ge.waveNumber);
+		Assert.Equal(965, waves.GetBudgetSaved(ge.waveNumber - 1, ge.maxWaves, ge.currentMultiplierIncrement, ge.totalWavesForMultiplierIncrement));
+
+		// Wave 2 allows 8 enemies.
+		waves.ResetTotalEnemySpawnedThisWave();
+		for (int i = 0; i < 7; i++)
+			waves.AddTotalEnemySpawnedThisWave();
+		Assert.True(waves.CanSpawnMoreEnemyThisWave());
+		waves.AddTotalEnemySpawnedThisWave();
+		Assert.False(waves.CanSpawnMoreEnemyThisWave());
+	}
+}
