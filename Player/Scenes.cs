@@ -369,7 +369,7 @@ public static class Scenes {
 		dh.gameMenu.SetActive(false);
 		dh.npcMenu.SetActive(false);
 		dh.towerMenu.SetActive(false);
-		dh.npcLabels = Labels(npc, "NPCBigboss", "NPCInmate/Broke", "NPCCourier", "NPCFat", "NPCMob", "NPCBeggar/Moneyless", "NPCDropOut/Riot", "NPCState/Suit", "NPCDeskfan", "NPCFirework", "NPCSatpam", "NPCAhok");
+		dh.npcLabels = Labels(npc, "NPCBigboss", "NPCInmate/Broke", "NPCCourier", "NPCFat", "NPCMob", "NPCBeggar/Moneyless", "NPCDropOut/Riot", "NPCState/Suit", "NPCDeskfan", "NPCFirework", "NPCSatpam", "NPCBuilder");
 		dh.towerLabels = Labels(tower, "TowerBamboo", "TowerGluegun", "TowerIcecube", "TowerPaperPlane", "TowerPencilThrower", "TowerPopsoda", "TowerScienceLab", "TowerSecurity");
 		dh.towerLevelLabels = Labels(tower, "TowerLevel1", "TowerLevel2", "TowerLevel3");
 
