@@ -36,7 +36,7 @@ public class DebugSliderHelper : MonoBehaviour {
 			case "uiIngameButtonTowerNumber": return GameEngine.instance.uiIngameButtonTowerNumber[index];
 		}
 
-		object value = GetField().GetValue(GetOwner());
+		object value = GetField().GetValue(GetOwner(target));
 		if (value is float[])
 			return ((float[])value)[dh.towerLevelCurrentlySelected];
 		return (float)value;
@@ -51,7 +51,7 @@ public class DebugSliderHelper : MonoBehaviour {
 			case "uiIngameButtonTowerNumber": GameEngine.instance.uiIngameButtonTowerNumber[index] = (int)val; return;
 		}
 
-		object owner = GetOwner();
+		object owner = GetOwner(target);
 		object value = GetField().GetValue(owner);
 		if (value is float[])
 			((float[])value)[dh.towerLevelCurrentlySelected] = val;
@@ -59,7 +59,10 @@ public class DebugSliderHelper : MonoBehaviour {
 			GetField().SetValue(owner, val);
 	}
 
-	private object GetOwner() {
+	/// <summary>
+	/// The CreepDebugComp ("npc" target) or TowerDebugComp ("tower" target) selected in the menu.
+	/// </summary>
+	public static object GetOwner(string target) {
 		DebugHelper dh = DebugHelper.instance;
 		if (target == "npc")
 			return dh.debugCreepComp[dh.npcCurrentlySelected];
@@ -67,6 +70,6 @@ public class DebugSliderHelper : MonoBehaviour {
 	}
 
 	private FieldInfo GetField() {
-		return GetOwner().GetType().GetField(valueName);
+		return GetOwner(target).GetType().GetField(valueName);
 	}
 }

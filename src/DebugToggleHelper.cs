@@ -14,7 +14,7 @@ public class DebugToggleHelper : MonoBehaviour {
 	/// Shows the current value for the current selection.
 	/// </summary>
 	public void Reset() {
-		GeneralHelper.instance.ChangeText(label, GetField().GetValue(GetOwner()).ToString());
+		GeneralHelper.instance.ChangeText(label, GetField().GetValue(DebugSliderHelper.GetOwner(target)).ToString());
 	}
 
 	/// <summary>
@@ -22,7 +22,7 @@ public class DebugToggleHelper : MonoBehaviour {
 	/// land again; writes it back and shows it.
 	/// </summary>
 	public void OnToggle() {
-		object owner = GetOwner();
+		object owner = DebugSliderHelper.GetOwner(target);
 		object value = GetField().GetValue(owner);
 		if (value is bool)
 			GetField().SetValue(owner, !(bool)value);
@@ -31,14 +31,7 @@ public class DebugToggleHelper : MonoBehaviour {
 		Reset();
 	}
 
-	private object GetOwner() {
-		DebugHelper dh = DebugHelper.instance;
-		if (target == "npc")
-			return dh.debugCreepComp[dh.npcCurrentlySelected];
-		return dh.debugTowerComp[dh.towerCurrentlySelected];
-	}
-
 	private FieldInfo GetField() {
-		return GetOwner().GetType().GetField(valueName);
+		return DebugSliderHelper.GetOwner(target).GetType().GetField(valueName);
 	}
 }
