@@ -178,7 +178,7 @@ public class BoardTests {
 		Assert.True(fx == null);
 	}
 
-	// Job 6: the security post spawns a guard that chases an enemy in its radius and damages it.
+	// Job 6: the security post spawns a guard (with its level's unit hp) that chases an enemy in its radius and damages it.
 	[Fact]
 	public void SecurityPostGuardChasesAndDamagesEnemy() {
 		GameEngine ge = Game.Play();
@@ -186,6 +186,7 @@ public class BoardTests {
 		Game.Run("press GameEngine UnitButtonPressed08", "tap 5 4", "wait 1");
 		TowerComponent post = ge.towersList[0];
 		Assert.Equal(TOWER_TYPE.TT_SECURITYPOST, post.towerType);
+		post.LevelUp();
 		CreepComponent cc = Spawn(CREEP_TYPE.CT_BIGBOSS);
 		Until(() => ge.npcsList.Count == 1, 120);
 		CreepComponent guard = ge.npcsList[0];
@@ -193,6 +194,7 @@ public class BoardTests {
 		Until(() => cc.theCreep.hp < cc.hp, 120);
 		Assert.Equal(cc, guard.theCreep.ai.currentAttackTargetCreep);
 		Assert.True((guard.transform.localPosition - post.transform.localPosition).magnitude > 0.1f);
+		Assert.Equal(post.unitHP[1], guard.theCreep.hp);
 	}
 
 	// Job 7: tap a tower: sell/upgrade popup; upgrade with stats, not-enough-money, no upgrade past the last level, no closes; sell pays back.
