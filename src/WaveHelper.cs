@@ -45,17 +45,14 @@ public class WaveHelper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The wave's spawn percentage for a creep, or DebugHelper's with debug values on; 0 past the
-	/// end of the array.
+	/// The wave's spawn percentage for a creep, or DebugHelper's with debug values on.
 	/// </summary>
 	public float GetCreepSpawnPercentageThisWave(int wave, int creepIndex) {
 		if (GameEngine.instance.UseDebugHelperValue()) {
-			short[] debugPercentages = DebugHelper.instance.creepSpawnPercentage;
-			return creepIndex < debugPercentages.Length ? debugPercentages[creepIndex] : 0f;
+			return DebugHelper.instance.creepSpawnPercentage[creepIndex];
 		}
 
-		float[] percentages = GetWaveInfo(wave).creepSpawnPercentage;
-		return creepIndex < percentages.Length ? percentages[creepIndex] : 0f;
+		return GetWaveInfo(wave).creepSpawnPercentage[creepIndex];
 	}
 
 	public float GetWaveInfoMoneyEarned(int wave) {

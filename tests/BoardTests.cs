@@ -18,7 +18,7 @@ public class BoardTests {
 
 	// Waves with no enemies and no money, so that only the test's own creeps walk.
 	static void NoWaves() {
-		WaveHelper.instance.waveInfos = new[] { new WaveInfo { creepSpawnPercentage = new float[0] } };
+		WaveHelper.instance.waveInfos = new[] { new WaveInfo { creepSpawnPercentage = new float[10] } };
 	}
 
 	static float Money() {

@@ -8,7 +8,7 @@ public class RuleTests {
 	// The Gameplay scene with no wave creeps, so that only a test's own creeps walk.
 	static GameEngine Play(bool debug = false) {
 		GameEngine ge = Game.Play(debug);
-		WaveHelper.instance.waveInfos = new[] { new WaveInfo { creepSpawnPercentage = new float[0] } };
+		WaveHelper.instance.waveInfos = new[] { new WaveInfo { creepSpawnPercentage = new float[10] } };
 		return ge;
 	}
 

@@ -32,10 +32,9 @@ namespace UnityEngine {
 	}
 
 	public class AudioSource : Behaviour {
-		// There is no audio device: a one-shot is only counted.
-		public int oneShotsPlayed { get; private set; }
+		// There is no audio device: a one-shot plays nothing.
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { oneShotsPlayed++; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

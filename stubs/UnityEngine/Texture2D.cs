@@ -1,4 +1,4 @@
-// Stand-in for Unity's Texture, Texture2D, TextureFormat and Rect: a pixel buffer that reads the engine's
+// Stand-in for Unity's Texture, Texture2D and Rect: an RGBA pixel buffer that reads the engine's
 // screen (blank, so black) and encodes itself as a real PNG.
 using System;
 using System.Buffers.Binary;
@@ -7,8 +7,6 @@ using System.IO.Compression;
 using System.Text;
 
 namespace UnityEngine {
-	public enum TextureFormat { RGB24, ARGB32 }
-
 	public struct Rect {
 		public float x, y, width, height;
 
@@ -26,17 +24,13 @@ namespace UnityEngine {
 	}
 
 	public class Texture2D : Texture {
-		readonly int channels;	// 3 for RGB24, 4 (RGBA) for ARGB32
+		const int channels = 4;	// RGBA
 		byte[] pixels;	// the texture's content, rows bottom-up as Unity counts them
 		byte[] pending;	// what ReadPixels wrote, the content once Apply is called
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) {
-		}
-
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
+		public Texture2D(int width, int height) {
 			this.width = width;
 			this.height = height;
-			channels = format == TextureFormat.RGB24 ? 3 : 4;
 			pixels = new byte[width * height * channels];
 		}
 
@@ -53,9 +47,7 @@ namespace UnityEngine {
 					}
 					int i = (ty * width + tx) * channels;
 					pending[i] = pending[i + 1] = pending[i + 2] = 0;
-					if (channels == 4) {
-						pending[i + 3] = 255;
-					}
+					pending[i + 3] = 255;
 				}
 			}
 		}
@@ -80,7 +72,7 @@ namespace UnityEngine {
 			BinaryPrimitives.WriteInt32BigEndian(header, width);
 			BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
 			header[8] = 8;	// bits per channel
-			header[9] = (byte)(channels == 4 ? 6 : 2);	// RGBA or RGB
+			header[9] = 6;	// RGBA
 			var png = new MemoryStream();
 			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
 			WriteChunk(png, "IHDR", header);
