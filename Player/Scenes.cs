@@ -15,6 +15,7 @@ public static class Scenes {
 
 	static void Title() {
 		Helpers();
+		Add<PlayerComponent>("PlayerComponent", null).saveFile = "player.txt";
 		TitleHelper title = Add<TitleHelper>("TitleHelper", null);
 		title.facebookButton = Go("FacebookButton", title.transform);
 	}

@@ -370,13 +370,13 @@ public class DebugHelper : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Of all the NPC edits, only the ZOMBIE_AHOK walk speed is written back here, into
-	/// ahokCreepComponent.
+	/// Of all the NPC edits, only the ZOMBIE_AHOK walk speed is written back here, into the
+	/// creep of ahokCreepComponent that the builder moves by.
 	/// </summary>
 	public void SaveNPCMenu(){
 		ExitNPCMenu();
 		
-		GameEngine.instance.ahokCreepComponent.walkSpeed = debugCreepComp[(int)CREEP_TYPE.ZOMBIE_AHOK].walkSpeed;
+		GameEngine.instance.ahokCreepComponent.theCreep.walkSpeed = debugCreepComp[(int)CREEP_TYPE.ZOMBIE_AHOK].walkSpeed;
 	}
 	
 	public void ShowTowerMenu(){

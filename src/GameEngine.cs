@@ -1096,8 +1096,13 @@ public class GameEngine : MonoBehaviour {
 		if (activePopupTowerComponent == null)
 			return;
 		
-		if (PlayerComponent.instance.buildMoney >= activePopupTowerComponent.upgradeCost) {
-			PlayerComponent.instance.AddBuildMoney(-activePopupTowerComponent.upgradeCost);
+		float cost = activePopupTowerComponent.upgradeCost;
+		if (UseDebugHelperValue()) {
+			cost = DebugHelper.instance.debugTowerComp[(int)activePopupTowerComponent.towerType].upgradeCost;
+		}
+
+		if (PlayerComponent.instance.buildMoney >= cost) {
+			PlayerComponent.instance.AddBuildMoney(-cost);
 			activePopupTowerComponent.LevelUp();
 		} else {
 			DisplayNotEnoughMoneyMenu(true);

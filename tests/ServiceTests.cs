@@ -67,21 +67,28 @@ public class ServiceTests {
 		Assert.Equal("Title", Host.SceneName);
 	}
 
-	// Job 11: high score, donated flag and Facebook id saved in one run are loaded in the next.
+	// Jobs 10, 11: the title's Facebook button logs in, saves the id and hides itself; high score, donated
+	// flag and id saved in one run are loaded in the next, whose title logs the id back in.
 	[Fact]
 	public void SavedValuesAreLoadedOnTheNextRun() {
-		Game.Play();
+		Game.Title();
+		Game.Run("press GlobalHelper LoginFb", "wait 0.1");
+		Assert.False(TitleHelper.instance.facebookButton.activeSelf);
+		Assert.Contains("u_fbid\t100001", SaveFile());
+		Game.Run("press TitleHelper PlayGame", "wait 0.1");
 		PlayerComponent player = PlayerComponent.instance;
 		player.SaveHighscore(42f);
-		player.SaveFbId("555");
 		player.isDonated = true;
 		player.SaveNow(player.saveFile);
 
-		Game.Play(keepSave: true);
+		Game.Title(keepSave: true);
+		Game.Run("wait 0.1");
+		Assert.False(TitleHelper.instance.facebookButton.activeSelf);
+		Game.Run("press TitleHelper PlayGame", "wait 0.1");
 		Assert.NotSame(player, PlayerComponent.instance);
 		Assert.Equal(42f, PlayerComponent.instance.highScore);
 		Assert.True(PlayerComponent.instance.isDonated);
-		Assert.Equal("555", PlayerComponent.instance.fbid);
+		Assert.Equal("100001", PlayerComponent.instance.fbid);
 	}
 
 	// Job 12: the donate page and the purchase: declined changes nothing; paid donates, saves and stops the ads.
@@ -141,7 +148,7 @@ public class ServiceTests {
 	public void DebugMenuEditsTuningValuesAndRestartsOrResumes() {
 		GameEngine ge = Game.Play(debug: true);
 		DebugHelper dh = DebugHelper.instance;
-		Game.Run("wait 1.2", "press DebugMenu ShowDebugMenu");
+		Game.Run("press GameEngine UnitButtonPressed01", "tap 5 5", "wait 1.2", "press DebugMenu ShowDebugMenu");
 		Assert.Equal(1, ge.waveNumber);
 		Assert.True(ge.isGamePaused && dh.debugMenu.activeSelf);
 
@@ -157,12 +164,16 @@ public class ServiceTests {
 		Assert.Equal("3", dh.npcSliderWalkSpeed.label.text);
 		Assert.Equal("False", dh.npcButtonImmuneToDestats.label.text);
 
-		Game.Run("press DebugMenu ExitNPCMenu", "press DebugMenu ShowTowerMenu", "press DebugMenu SetNPCActive TowerIcecube");
+		// Issue 12: the builder's walk speed, saved from its row.
+		Game.Run("press DebugMenu SetNPCActive NPCAhok", "press npcSliderWalkSpeed OnValueChange 0.5", "press DebugMenu SaveNPCMenu");
+
+		Game.Run("press DebugMenu ShowTowerMenu", "press DebugMenu SetNPCActive TowerIcecube");
 		Assert.True(dh.towerMenu.activeSelf);
 		Game.Run("press towerSliderAoeTargetRadius OnValueChange 3");
 		Assert.Equal(3f, dh.debugTowerComp[(int)TOWER_TYPE.TT_ICECUBE].aoeTargetRadius[0]);
 		Game.Run("press DebugMenu SetNPCActive TowerLevel2");
 		Assert.Equal("1.5", dh.towerSliderAoeTargetRadius.label.text);
+		Game.Run("press DebugMenu SetNPCActive TowerBamboo", "press towerSliderUpgradeCost OnValueChange 9");
 
 		Game.Run("press DebugMenu ExitTowerMenu", "press DebugMenu ShowGameMenu");
 		Assert.True(dh.gameMenu.activeSelf);
@@ -170,6 +181,12 @@ public class ServiceTests {
 		Game.Run("press DebugMenu ExitDebugMenuAndContinue");
 		Assert.False(ge.isGamePaused || dh.debugMenu.activeSelf);
 		Assert.Equal(1, ge.waveNumber);
+		// The upgrade takes the debug cost; the builder walks from (5, 5) at the saved speed.
+		float money = PlayerComponent.instance.buildMoney;
+		Game.Run("tap 5 5", "press GameEngine ShowUpgradeConfirm", "press GameEngine UpgradeConfirmYes");
+		Assert.Equal(money - 9f, PlayerComponent.instance.buildMoney);
+		Game.Run("tap 9 5", "wait 1");
+		Assert.InRange((ge.ahokCreepComponent.transform.localPosition - new Vector3(5f, 5f, 0f)).magnitude, 0.3f, 0.7f);
 
 		Game.Run("press DebugMenu ShowDebugMenu", "press DebugMenu ExitDebugMenu");
 		Assert.False(ge.isGamePaused);
