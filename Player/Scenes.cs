@@ -167,8 +167,7 @@ public static class Scenes {
 		ge.ahokCreepComponent = builder;
 		GameObject goal = Go("Goal", ge.anchorCreep, ge.creepTargetPos.x, ge.creepTargetPos.y);
 		goal.AddComponent<GoalComponent>();
-		// Small, as are the creeps' colliders, so that a creep meets it only on arriving: Creep.Move
-		// charges the miss on arrival, and a creep marked earlier would be gone before that.
+		// Small, as are the creeps' colliders, so that a creep meets it only on arriving.
 		goal.AddComponent<BoxCollider2D>().size = new Vector2(0.02f, 0.02f);
 	}
 

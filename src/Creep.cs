@@ -212,17 +212,11 @@ public class Creep : Character
 				if(ai.finalMovePath.Count > 0)
                 	ai.finalMovePath.RemoveAt(ai.finalMovePath.Count - 1);
                 UpdateMoveDirection(theSprite);
-				// Reaching the goal costs the player moneyLostPerMiss, and the game ends once
-				// build money drops to zero or below.
+				// Reaching the goal marks the creep for removal; GameEngine.LateUpdate charges the
+				// player its moneyLostPerMiss as it removes it.
 				if(Vector3.Distance(theGO.transform.localPosition, GameEngine.instance.creepTargetPos) <= 0)
 		        {
 		        	ai.creepComp.flaggedToDestroy = true;
-		        	PlayerComponent.instance.AddBuildMoney(-ai.creepComp.moneyLostPerMiss);
-		        	if(PlayerComponent.instance.buildMoney <= 0f)
-		        	{
-		        		GameEngine.instance.SetGameOver();
-		        	}
-					GlobalHelper.instance.PlaySoundZombieThrough();
 		        }
 			}
 	    }
@@ -301,8 +295,9 @@ public class Creep : Character
 		}
 
 		// Recomputed every frame, so a health buff scales hp without changing the stored base
-		// value.
-		hp = nonStatusAffectedHp * healthBuffValue;
+		// value. A killed creep keeps the hp it was killed at.
+		if(hp > 0)
+			hp = nonStatusAffectedHp * healthBuffValue;
 		if(theCreepComp.hpBar != null)
 		{
 			// The denominator matches the scaled max hp, giving a fill between 0 and 1.
@@ -314,7 +309,9 @@ public class Creep : Character
 	{
 		// The timer is multiplied by the old factor and divided by the new one, so ending a buff
 		// undoes the earlier division and the same buff applied again leaves it as it is.
-		ai.timerSinceLastShot = ai.timerSinceLastShot * speedBuffValue / val;//manage Timer so it wont be delayed
+		// A creep that has not started yet has no ai, and so no timer to manage.
+		if(ai != null)
+			ai.timerSinceLastShot = ai.timerSinceLastShot * speedBuffValue / val;//manage Timer so it wont be delayed
 		SetSpeedBuffValue(val, dur);
 	}
 	

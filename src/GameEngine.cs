@@ -205,6 +205,7 @@ public class GameEngine : MonoBehaviour {
 		endGameTitleButtonCollider.enabled = false;
 
 		PlayerComponent.instance.DisplayBuildMoney();
+		ResetSpeed();
 
 		if (DebugHelper.instance != null) {
 			DebugHelper.instance.ExitDebugMenu();
@@ -317,9 +318,17 @@ public class GameEngine : MonoBehaviour {
 				if (instance.UseDebugHelperValue()) {
 					dropAmount = DebugHelper.instance.debugCreepComp[cc.GetDebugCreepNum()].dropAmount;
 				}
-				// Only a killed creep pays its drop; one that reached the goal was charged its miss.
-				if (cc.theCreep.hp <= 0)
+				// A killed creep pays its drop. One that reached the goal is charged its miss here,
+				// once, and the game ends once build money drops to zero or below.
+				if (cc.theCreep.hp <= 0) {
 					PlayerComponent.instance.AddBuildMoney(dropAmount);
+				}
+				else {
+					PlayerComponent.instance.AddBuildMoney(-cc.moneyLostPerMiss);
+					if (PlayerComponent.instance.buildMoney <= 0f)
+						SetGameOver();
+					GlobalHelper.instance.PlaySoundZombieThrough();
+				}
 				
 				creepsList.RemoveAt(i);
 				Destroy(cc.gameObject);
@@ -592,10 +601,11 @@ public class GameEngine : MonoBehaviour {
 		currentBetweenWaveTimer = maxBetweenWaveTimer;
 	}
 
+	// Ends the wave once all of it has spawned and left. The next countdown is the between-wave
+	// timer's, shown once a wave, by then or when its time runs out.
 	public void CheckWaveOver() {
 		if (startWave && !WaveHelper.instance.CanSpawnMoreEnemyThisWave() && creepsList.Count == 0) {
 			startWave = false;
-			DisplayWaveCountdown(true);
 		}
 	}
 	
@@ -761,6 +771,7 @@ public class GameEngine : MonoBehaviour {
 		ResetSpeed();
 		
 		PlayerComponent.instance.InitMoney();
+		PlayerComponent.instance.DisplayBuildMoney();
 
 		startWave = false;
 		for(int i = creepsList.Count - 1; i >= 0; i--) {
@@ -856,11 +867,20 @@ public class GameEngine : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The cost is checked and deducted before the cell is validated. If the cell is not walkable
-	/// or is already occupied, the money is still spent. When there is not enough money, the whole
-	/// build queue is cleared.
+	/// The cell is validated before the cost is checked and deducted: a cell that is not walkable
+	/// or is already occupied builds nothing and costs nothing. When there is not enough money, the
+	/// whole build queue is cleared.
 	/// </summary>
 	public void BuildNewTower(int unitNumber, Vector3 touchPos) {
+		float xPos = touchPos.x;
+		float yPos = touchPos.y;
+
+		// The world position is truncated to int to find the cell. This relies on
+		// GetClampedTouchPos having already rounded positions to whole cells.
+		int gridNum = GetGridNum((int)xPos, (int)yPos);
+		if (!gameGrids[gridNum].isWalkable || gameGrids[gridNum].theGameObject != null)
+			return;
+
 		if (UseDebugHelperValue()) {
 			TowerDebugComp tdc = DebugHelper.instance.debugTowerComp[unitNumber];
 			if (PlayerComponent.instance.buildMoney < tdc.buildCost) {
@@ -885,25 +905,19 @@ public class GameEngine : MonoBehaviour {
 			}
 		}
 		
-		float xPos = touchPos.x;
-		float yPos = touchPos.y;
+        GameObject go = Instantiate(towerPrefabs[unitNumber], Vector3.zero, Quaternion.identity) as GameObject;
+        go.transform.parent = anchorTower;
+        go.transform.localPosition = new Vector3(xPos, yPos, 0f);
 
-		// The world position is truncated to int to find the cell. This relies on
-		// GetClampedTouchPos having already rounded positions to whole cells.
-		int gridNum = GetGridNum((int)xPos, (int)yPos);
-		if (gameGrids[gridNum].isWalkable && gameGrids[gridNum].theGameObject == null) {
-            GameObject go = Instantiate(towerPrefabs[unitNumber], Vector3.zero, Quaternion.identity) as GameObject;
-            go.transform.parent = anchorTower;
-            go.transform.localPosition = new Vector3(xPos, yPos, 0f);
-
-            gameGrids[gridNum].theGameObject = go;
-            towersList.Add(go.GetComponent<TowerComponent>());
-			
-			// redirect creeps to new path
-			for (int i=0; i<creepsList.Count; i++) {
-				CreepComponent cc = creepsList[i];
+        gameGrids[gridNum].theGameObject = go;
+        towersList.Add(go.GetComponent<TowerComponent>());
+		
+		// redirect creeps to new path
+		// A creep that has not started yet finds its path on the new grid in its own Start.
+		for (int i=0; i<creepsList.Count; i++) {
+			CreepComponent cc = creepsList[i];
+			if (cc.theCreep.ai != null)
 				cc.theCreep.GetNewPath(cc.theCreep.currentStartPos, instance.creepTargetPos);
-			}
 		}
 	}
 	

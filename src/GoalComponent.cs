@@ -17,7 +17,7 @@ public class GoalComponent : MonoBehaviour
     void OnTriggerEnter2D(Collider2D coll)
 	{
 		CreepHelper creep = coll.GetComponent<CreepHelper>();
-        // A creep entering the goal is marked for removal; money loss is handled by Creep.Move.
+        // A creep entering the goal is marked for removal; GameEngine.LateUpdate charges its miss.
         if(creep != null && creep.gameObject.layer == LayerMask.NameToLayer("Creep"))
         {
         	creep.creepComp.flaggedToDestroy = true;

@@ -114,12 +114,12 @@ public class BoardTests {
 			Assert.Equal(1f, (path[i] - path[i - 1]).magnitude);
 		Assert.Equal(12, path.Count);
 		float money = Money();
-		Until(() => cc.flaggedToDestroy);
+		Until(() => cc == null);
 		Assert.True(cc.theCreep.hp > 0f);
 		Assert.Equal(money - cc.moneyLostPerMiss, Money());
 		Assert.False(ge.isGamePaused);
 		cc = Spawn(CREEP_TYPE.CT_BIGBOSS);
-		Until(() => cc.flaggedToDestroy);
+		Until(() => cc == null);
 		Assert.True(Money() <= 0f);
 		Assert.True(ge.isGamePaused);
 		Assert.True(ge.endGameObjectMeter.activeSelf);
@@ -154,6 +154,15 @@ public class BoardTests {
 		Assert.Empty(ge.towersQueueList);
 		Assert.Single(ge.towersList);
 		Assert.Equal(4f, Money());
+
+		// Issue 11 item 4: a second booking on the same cell, and one on a padding cell, build nothing and cost nothing.
+		PlayerComponent.instance.SetBuildMoney(20f);
+		Game.Run("press GameEngine NotEnoughMoneyOk", "press GameEngine UnitButtonPressed02", "tap 7 2", "press GameEngine UnitButtonPressed01", "tap 7 2", "press GameEngine UnitButtonPressed01", "tap 0 3");
+		Assert.Equal(3, ge.towersQueueList.Count);
+		Until(() => ge.towersQueueList.Count == 0, 300);
+		Assert.Equal(2, ge.towersList.Count);
+		Assert.Equal(TOWER_TYPE.TT_GLUEGUN, ge.towersList[1].towerType);
+		Assert.Equal(12f, Money());
 	}
 
 	// Job 5: a tower kills a creep in range; it leaves with a destroy effect that clears itself and pays its kill drop.
@@ -246,7 +255,7 @@ public class BoardTests {
 		Assert.False(ge.IsIngamePopupActive());
 	}
 
-	// Job 8: the speed button cycles 1x, 2x, 4x, 1x.
+	// Job 8: the speed button cycles 1x, 2x, 4x, 1x; back to the title at 2x, the next game runs at 1x (issue 11 item 6).
 	[Fact]
 	public void SpeedButtonCycles() {
 		GameEngine ge = Game.Play();
@@ -255,6 +264,9 @@ public class BoardTests {
 			Assert.Equal(speed, Time.timeScale);
 			Assert.Equal(speed + "xspeed", ge.spriteSpeed.spriteName);
 		}
+		Game.Run("press GameEngine ChangeSpeed", "press GameEngine BackToTitle", "wait 0.1", "press TitleHelper PlayGame", "wait 0.1");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("1xspeed", GameEngine.instance.spriteSpeed.spriteName);
 	}
 
 	// Job 9: a drag scrolls the map, creep, tower and NPC anchors together, clamped to the scroll bounds.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The rules that the tower and creep jobs (3, 5, 6, 14 of shared/DESIGN.md) rest on, as issue 8 mended them.
+// The rules that the tower and creep jobs (3, 4, 5, 6, 14 of shared/DESIGN.md) rest on, as issues 8 and 11 mended them.
 public class RuleTests {
 	// The Gameplay scene with no wave creeps, so that only a test's own creeps walk.
 	static GameEngine Play(bool debug = false) {
@@ -12,14 +12,15 @@ public class RuleTests {
 		return ge;
 	}
 
-	// A creep made as GameEngine.Update spawns one, after its first frame (Start paths it from creepSpawnPos).
-	static CreepComponent Spawn(GameEngine ge, CREEP_TYPE type) {
+	// A creep made as GameEngine.Update spawns one, after its first frame (Start paths it from creepSpawnPos)
+	// unless frames is 0.
+	static CreepComponent Spawn(GameEngine ge, CREEP_TYPE type, int frames = 1) {
 		GameObject go = UnityEngine.Object.Instantiate(ge.creepPrefabs[(int)type], Vector3.zero, Quaternion.identity) as GameObject;
 		go.transform.parent = ge.anchorCreep;
 		go.transform.localPosition = ge.creepSpawnPos;
 		CreepComponent cc = go.GetComponent<CreepComponent>();
 		ge.creepsList.Add(cc);
-		Game.Frames(1);
+		Game.Frames(frames);
 		return cc;
 	}
 
@@ -143,19 +144,48 @@ public class RuleTests {
 		Assert.InRange(gap(), 0f, 0.05f);
 	}
 
-	// Issue 8 item 1 (job 5): a killed creep's drop (the debug table's with debug values) is paid to the player.
+	// Issue 8 item 1, issue 11 items 1, 2 (jobs 3, 5): a killed creep, under the health debuff too, pays its drop
+	// (the debug table's with debug values) once removed; one that reaches the goal is charged its miss once,
+	// whether its steps land on the goal (2.5 cells a second) or the goal meets it first (0.16).
 	[Fact]
-	public void KillDropIsPaid() {
+	public void KillDropIsPaidAndArrivalIsChargedOnce() {
 		foreach (bool debug in new[] { false, true }) {
 			GameEngine ge = Play(debug);
 			if (debug)
 				DebugHelper.instance.debugCreepComp[(int)CREEP_TYPE.CT_FAT].dropAmount = 7f;
 			CreepComponent cc = Spawn(ge, CREEP_TYPE.CT_FAT);
+			cc.SetHealthValue(0.7f, 3f);
+			Game.Frames(1);
 			float money = PlayerComponent.instance.buildMoney;
 			cc.DamageTaken(cc.theCreep.hp);
 			Game.Frames(2);
-			Assert.DoesNotContain(cc, ge.creepsList);
+			Assert.True(cc == null);
 			Assert.Equal(money + (debug ? 7f : 3f), PlayerComponent.instance.buildMoney);
 		}
+		foreach (float speed in new[] { 2.5f, 0.16f }) {
+			GameEngine ge = Play();
+			CreepComponent cc = Spawn(ge, CREEP_TYPE.CT_DESKFAN);
+			for (int i = 0; i < 400 && cc.transform.localPosition.x < 9.5f; i++)
+				Game.Frames(1);
+			cc.theCreep.walkSpeed = speed;
+			for (int i = 0; i < 400 && cc != null; i++)
+				Game.Frames(1);
+			Assert.True(cc == null);
+			Assert.Equal(20f - cc.moneyLostPerMiss, PlayerComponent.instance.buildMoney);
+		}
+	}
+
+	// Issue 11 item 3 (jobs 4, 5): a creep spawned this frame, before its Start, takes a slow and is passed over by
+	// a build's re-path, which charges once; its Start paths it around the new tower.
+	[Fact]
+	public void SlowAndBuildPassOverACreepNotStartedYet() {
+		GameEngine ge = Play();
+		CreepComponent cc = Spawn(ge, CREEP_TYPE.CT_BROKE, 0);
+		cc.SetSpeedValue(0.5f, 2f);
+		Build(ge, TOWER_TYPE.TT_BAMBOO, 5f, 3f);
+		Assert.Equal(15f, PlayerComponent.instance.buildMoney);
+		Game.Frames(1);
+		Assert.Equal(0.5f, cc.theCreep.speedBuffValue);
+		Assert.DoesNotContain(new Vector2(5f, 3f), cc.theCreep.ai.finalMovePath);
 	}
 }

@@ -51,13 +51,15 @@ public class ServiceTests {
 		Assert.Contains("Open URL: http://twitter.com/intent/tweet?text=Bantu", Output("press GameEngine ShareToTwitter"));
 		Assert.Contains("leaderboard shown", Output("press GameEngine DisplayLoaderboards"));
 
+		// Lost at -1: Retry shows the new money at once.
+		PlayerComponent.instance.SetBuildMoney(-1f);
 		Game.Run("press GameEngine RetryGame");
 		Assert.Empty(ge.towersQueueList);
 		Assert.Equal(0, ge.waveNumber);
+		Assert.Equal("20", ge.buildMoneyText.text);
 		Assert.True(ge.isGamePaused);
 		Game.Run("wait 1.1");
 		Assert.False(ge.isGamePaused);
-		Assert.Equal("20", ge.buildMoneyText.text);
 		Assert.False(ge.endGameObjectMeter.activeSelf);
 		// Wave 1 saves nothing: the high score is kept.
 		Game.Run("press GameEngine SetGameOver");
@@ -195,6 +197,23 @@ public class ServiceTests {
 		Game.Run("wait 13.5");
 		Assert.NotEmpty(ge.creepsList);
 		Assert.All(ge.creepsList, cc => Assert.Equal(CREEP_TYPE.CT_BIGBOSS, cc.creepType));
+	}
+
+	// Rule (issue 11 item 5): a wave that outlasts the between-wave timer is counted down once; its last creeps
+	// leaving during the next countdown do not count down another.
+	[Fact]
+	public void AWaveOutlastingItsTimerIsCountedDownOnce() {
+		GameEngine ge = Game.Play();
+		PlayerComponent.instance.SetBuildMoney(100f);
+		ge.maxBetweenWaveTimer = 4f;
+		// Wave 1 starts at 11 s; its timer runs out at 15 s and the bar brings wave 2 at 16 s. Wave 1's
+		// creeps are gone by 24 s, and wave 2 starts at 25 s.
+		Game.Run("wait 16.5");
+		Assert.Equal(2, ge.waveNumber);
+		Assert.NotEmpty(ge.creepsList);
+		Game.Run("wait 12");
+		Assert.Equal(2, ge.waveNumber);
+		Assert.True(WaveHelper.instance.totalEnemySpawnedThisWave > 0);
 	}
 
 	// Rules (issue 6): the budget counts the full pass after a wrap; spawning stops at the wave's count.
