@@ -29,14 +29,6 @@ public class BoardTests {
 		return GameEngine.instance.gameGrids[GameEngine.instance.GetGridNum(x, y)];
 	}
 
-	// Runs frames until done() holds; fails after max frames.
-	static void Until(Func<bool> done, int max = 900) {
-		for (int i = 0; !done(); i++) {
-			Assert.True(i < max, "timed out");
-			Host.Frame();
-		}
-	}
-
 	// Job 1: Title, play: Gameplay with its grid, the money label at 20, the countdown bar sliding in.
 	[Fact]
 	public void PlayLoadsGameplayWithGridMoneyAndCountdown() {
@@ -59,10 +51,10 @@ public class BoardTests {
 	public void WaveRunsCountdownSpawnsItsCountAndComesAgain() {
 		GameEngine ge = Game.Play();
 		PlayerComponent.instance.SetBuildMoney(100f);
-		Until(() => ge.waveNumber == 1);
+		Game.Until(() => ge.waveNumber == 1);
 		Assert.Equal(100f, Money());
 		List<string> lights = new List<string> { ge.countdownSprite.spriteName };
-		Until(() => {
+		Game.Until(() => {
 			if (lights[lights.Count - 1] != ge.countdownSprite.spriteName)
 				lights.Add(ge.countdownSprite.spriteName);
 			return ge.startWave;
@@ -70,13 +62,13 @@ public class BoardTests {
 		Assert.Equal(new[] { "Countdown_Light_3", "Countdown_Light_2", "Countdown_Light_1", "Countdown_Light_Start" }, lights);
 		Assert.Equal(-700f, ge.countdownBarObject.transform.localPosition.x);
 		int most = 0;
-		Until(() => {
+		Game.Until(() => {
 			most = Math.Max(most, WaveHelper.instance.totalEnemySpawnedThisWave);
 			return !ge.startWave;
 		});
 		Assert.Equal(WaveHelper.instance.waveInfos[1].totalEnemy, most);
 		float money = Money();
-		Until(() => ge.waveNumber == 2, 60);
+		Game.Until(() => ge.waveNumber == 2, 60);
 		Assert.Equal(money + WaveHelper.instance.waveInfos[1].moneyEarned, Money());
 		Assert.Equal("Countdown_Light_3", ge.countdownSprite.spriteName);
 	}
@@ -114,12 +106,12 @@ public class BoardTests {
 			Assert.Equal(1f, (path[i] - path[i - 1]).magnitude);
 		Assert.Equal(12, path.Count);
 		float money = Money();
-		Until(() => cc == null);
+		Game.Until(() => cc == null);
 		Assert.True(cc.theCreep.hp > 0f);
 		Assert.Equal(money - cc.moneyLostPerMiss, Money());
 		Assert.False(ge.isGamePaused);
 		cc = Spawn(CREEP_TYPE.CT_BIGBOSS);
-		Until(() => cc == null);
+		Game.Until(() => cc == null);
 		Assert.True(Money() <= 0f);
 		Assert.True(ge.isGamePaused);
 		Assert.True(ge.endGameObjectMeter.activeSelf);
@@ -141,7 +133,7 @@ public class BoardTests {
 		Assert.Equal(new Vector2(5f, 3f), ge.towersQueueList[0].towerPos);
 		Assert.True(ge.towersQueueList[0].theGO != null);
 		Assert.True(Cell(5, 3).theGameObject == null);
-		Until(() => ge.towersList.Count == 1, 60);
+		Game.Until(() => ge.towersList.Count == 1, 60);
 		Assert.Empty(ge.towersQueueList);
 		Assert.Equal(ge.towersList[0].gameObject, Cell(5, 3).theGameObject);
 		Assert.Equal(new Vector3(5f, 3f, 0f), ge.towersList[0].transform.localPosition);
@@ -159,7 +151,7 @@ public class BoardTests {
 		PlayerComponent.instance.SetBuildMoney(20f);
 		Game.Run("press GameEngine NotEnoughMoneyOk", "press GameEngine UnitButtonPressed02", "tap 7 2", "press GameEngine UnitButtonPressed01", "tap 7 2", "press GameEngine UnitButtonPressed01", "tap 0 3");
 		Assert.Equal(3, ge.towersQueueList.Count);
-		Until(() => ge.towersQueueList.Count == 0, 300);
+		Game.Until(() => ge.towersQueueList.Count == 0, 300);
 		Assert.Equal(2, ge.towersList.Count);
 		Assert.Equal(TOWER_TYPE.TT_GLUEGUN, ge.towersList[1].towerType);
 		Assert.Equal(12f, Money());
@@ -174,7 +166,7 @@ public class BoardTests {
 		Assert.Single(ge.towersList);
 		CreepComponent cc = Spawn(CREEP_TYPE.CT_BROKE);
 		float money = Money();
-		Until(() => cc.flaggedToDestroy, 300);
+		Game.Until(() => cc.flaggedToDestroy, 300);
 		Assert.True(cc.theCreep.hp <= 0f);
 		Assert.True(cc.transform.localPosition.x < 9f);
 		Game.Frames(2);
@@ -197,10 +189,10 @@ public class BoardTests {
 		Assert.Equal(TOWER_TYPE.TT_SECURITYPOST, post.towerType);
 		post.LevelUp();
 		CreepComponent cc = Spawn(CREEP_TYPE.CT_BIGBOSS);
-		Until(() => ge.npcsList.Count == 1, 120);
+		Game.Until(() => ge.npcsList.Count == 1, 120);
 		CreepComponent guard = ge.npcsList[0];
 		Assert.Equal(post, guard.towerParent);
-		Until(() => cc.theCreep.hp < cc.hp, 120);
+		Game.Until(() => cc.theCreep.hp < cc.hp, 120);
 		Assert.Equal(cc, guard.theCreep.ai.currentAttackTargetCreep);
 		Assert.True((guard.transform.localPosition - post.transform.localPosition).magnitude > 0.1f);
 		Assert.Equal(post.unitHP[1], guard.theCreep.hp);

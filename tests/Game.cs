@@ -35,4 +35,12 @@ static class Game {
 		for (int i = 0; i < count; i++)
 			Host.Frame();
 	}
+
+	// Runs frames until done() holds; fails after max frames.
+	public static void Until(Func<bool> done, int max = 900) {
+		for (int i = 0; !done(); i++) {
+			Assert.True(i < max, "timed out");
+			Host.Frame();
+		}
+	}
 }

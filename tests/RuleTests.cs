@@ -165,12 +165,9 @@ public class RuleTests {
 		foreach (float speed in new[] { 2.5f, 0.16f }) {
 			GameEngine ge = Play();
 			CreepComponent cc = Spawn(ge, CREEP_TYPE.CT_DESKFAN);
-			for (int i = 0; i < 400 && cc.transform.localPosition.x < 9.5f; i++)
-				Game.Frames(1);
+			Game.Until(() => cc.transform.localPosition.x >= 9.5f, 400);
 			cc.theCreep.walkSpeed = speed;
-			for (int i = 0; i < 400 && cc != null; i++)
-				Game.Frames(1);
-			Assert.True(cc == null);
+			Game.Until(() => cc == null, 400);
 			Assert.Equal(20f - cc.moneyLostPerMiss, PlayerComponent.instance.buildMoney);
 		}
 	}
