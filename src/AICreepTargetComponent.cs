@@ -48,12 +48,11 @@ public class AICreepTargetComponent : MonoBehaviour
 							Vector3 vec23 = vec3 - vec2;
 
 							float a = Vector3.Dot(vec21, vec31);
-							// Mathf.Acos returns radians in 0..π, so this test against 15 always
-							// passes once the path has more than two points. A zero-length vector
-							// gives NaN, which fails it.
+							// Mathf.Acos returns radians in 0..π, so the 15 degrees are converted
+							// before the test. A zero-length vector gives NaN, which fails it.
 							float b = Mathf.Acos(a / (vec21.magnitude * vec31.magnitude));
 
-							if (b <= 15)
+							if (b <= 15 * Mathf.Deg2Rad)
 							{
 								creepComp.theCreep.currentTargetPos = (Vector2) creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 3];
 								creepComp.theCreep.ai.finalMovePath.RemoveAt(creepComp.theCreep.ai.finalMovePath.Count - 1);

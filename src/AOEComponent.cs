@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Area effect that re-applies slow and damage every unpaused frame to each creep inside aoeRadius
-/// around centerPos.
+/// around centerPos; while it lasts, damageToDeal is dealt per second.
 /// </summary>
 public class AOEComponent : MonoBehaviour 
 {
@@ -25,10 +25,10 @@ public class AOEComponent : MonoBehaviour
 	{
 		if (GameEngine.instance.isGamePaused) return;
 	
-		ApplyAoe();
+		ApplyAoe(Time.deltaTime);
 	}
 	
-	public void ApplyAoe()
+	public void ApplyAoe(float damageScale = 1f)
 	{
 		for (int i = 0; i < GameEngine.instance.creepsList.Count; i++)
 		{
@@ -47,8 +47,9 @@ public class AOEComponent : MonoBehaviour
 					creepComp.SetSpeedValue(speedBuffValue[unitLevel], speedBuffEnemyDuration[unitLevel]);
 				}
 
-				// Damage is per frame, not per second, so the total depends on the frame rate.
-				creepComp.DamageTaken(damageToDeal);
+				// Scaled by the frame time from Update, so the total does not depend on the frame
+				// rate; an AOE applied once on hit deals damageToDeal whole.
+				creepComp.DamageTaken(damageToDeal * damageScale);
 			}
 		}
 	}

@@ -187,9 +187,10 @@ public class AdmobHelper : MonoBehaviour {
 			return false;
 		}
 
-		// When the local flag and the SDK disagree about whether an ad is ready, a load is
-		// requested to bring them back in step.
+		// When the local flag and the SDK disagree about whether an ad is ready, the flag is
+		// cleared and a load is requested to bring them back in step.
 		if ((interstitialAd.IsLoaded () && !admobInterstitialLoaded) || (!interstitialAd.IsLoaded () && admobInterstitialLoaded)) {
+			admobInterstitialLoaded = false;
 			LoadInterstitial ();
 		}
 

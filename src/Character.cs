@@ -35,9 +35,9 @@ public class Character
 	public bool DamageTaken(float dmg)
 	{
 		hp -= dmg;
-		// nonStatusAffectedHp is reduced by the same damage, so buffs applied to hp do not
-		// separate the two values here.
-		nonStatusAffectedHp -= dmg;
+		// nonStatusAffectedHp is reduced by the damage over the health buff, so hp stays
+		// nonStatusAffectedHp * healthBuffValue and a buff above 1 protects.
+		nonStatusAffectedHp -= dmg / healthBuffValue;
 
 		if (hp <= 0)
 		{

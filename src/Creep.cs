@@ -354,6 +354,12 @@ public class Creep : Character
 		case CREEP_TYPE.CT_SUIT:
 	        creepName = "Suit_";
 			break;
+        case CREEP_TYPE.CT_DESKFAN:
+	        creepName = "Deskfan_";
+			break;
+		case CREEP_TYPE.CT_FIREWORK:
+	        creepName = "Firework_";
+			break;
         case CREEP_TYPE.CT_SATPAM_V1:
 	        creepName = "Satpamv1_";
 			break;

@@ -51,6 +51,7 @@ public class CreepComponent : MonoBehaviour
     		theCreep.weaponTimer = debug.weaponTimer;
     		theCreep.weaponDamage = debug.weaponDamage;
     		theCreep.attackUnitType = (int)debug.attackUnitType;
+    		hp = debug.hp;//the hp bar's full value
     		if(!isNPC)
     		{
     			ignoreCreepNPC = !debug.attackSatpam;
@@ -119,10 +120,9 @@ public class CreepComponent : MonoBehaviour
     void LateUpdate()
 	{
 		//update ai in here
-		theCreep.ai.LateUpdateAI();
-
 		if(theCreep != null && theCreep.ai != null)
 		{
+			theCreep.ai.LateUpdateAI();
 			debughp = theCreep.hp;
 			debugcurrentAttackTargetCreep = theCreep.ai.currentAttackTargetCreep;
 		}

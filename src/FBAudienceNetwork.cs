@@ -65,6 +65,8 @@ public class FBAudienceNetwork : MonoBehaviour {
 
 	public void CreateBanner () {
 		var newAdView = new AdView(fbBannerId, AdSize.BANNER_HEIGHT_50);
+		if (adView)
+			adView.Dispose();
 		adView = newAdView;
 		adView.Register(gameObject);
 		// The banner, interstitial and native attempt times are all reset from
@@ -98,6 +100,8 @@ public class FBAudienceNetwork : MonoBehaviour {
 
 	public void CreateInterstitial () {
 		var interAd = new InterstitialAd(fbInterstitialId);
+		if (interstitialAd != null)
+			interstitialAd.Dispose();
 		interstitialAd = interAd;
 		interstitialAd.Register(gameObject);
 		currentTimeSinceLastInterstitialCreationAttempt = maxTimeToRefreshNativeAd;
@@ -130,8 +134,9 @@ public class FBAudienceNetwork : MonoBehaviour {
 		} else {
 			Debug.Log("Ad not loaded. Click load to request an ad.");
 			// Requests another ad when asked to show one that is not ready, and returns false so
-			// the caller can fall back.
-			interstitialAd.LoadAd();
+			// the caller can fall back; with none created yet there is nothing to request.
+			if (interstitialAd != null)
+				interstitialAd.LoadAd();
 
 			return false;
 		}

@@ -70,6 +70,7 @@ public class ProjectileComponent : MonoBehaviour
 		        		if(!towerComp.weaponIsPiercing)
 		        		{
 		        			Reset();
+		        			break;
 		        		}
 		        	}
 		        }

@@ -242,6 +242,11 @@ public class TowerComponent : MonoBehaviour
                             else
                                 comp.SetupBuffValue(theTower.ai.currentTarget.transform.position);
 
+                            // Zeroed before ApplyAoe: the target took its damage above, so the
+                            // area effect only slows.
+                            if (aoeOnlyDamageTarget)
+                                comp.damageToDeal = 0;
+
                             // With destroyAoeOnHit the area effect is applied once right now and
                             // the component is removed, leaving only the splash sprite.
                             if (destroyAoeOnHit)
@@ -249,11 +254,6 @@ public class TowerComponent : MonoBehaviour
                                 comp.ApplyAoe();
                                 Destroy(comp);
                             }
-
-                            // Zeroed after ApplyAoe so an AOE applied on hit still damages, but
-                            // any later application by the component deals none.
-                            if (aoeOnlyDamageTarget)
-                                comp.damageToDeal = 0;
                         }
                     }
                 }
@@ -635,10 +635,12 @@ public class TowerComponent : MonoBehaviour
     {
         Debug.Log("len : " + unitWeaponDamage.Length);
         Debug.Log("GetTowerLevel : " + (GetTowerLevel()));
-        Debug.Log("dmg : " + (unitWeaponDamage[GetTowerLevel()]));
 
         if (unitWeaponDamage.Length > 0)
+        {
+            Debug.Log("dmg : " + (unitWeaponDamage[GetTowerLevel()]));
             return unitWeaponDamage[GetTowerLevel()];
+        }
 
         return 0;
     }

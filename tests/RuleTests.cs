@@ -172,6 +172,19 @@ public class RuleTests {
 		}
 	}
 
+	// Issue 17 find 2 (job 5): under the lab's health debuff a hit comes off the scaled hp and the next frame keeps it.
+	[Fact]
+	public void HealthDebuffedCreepKeepsTheHpAHitLeaves() {
+		GameEngine ge = Play();
+		Build(ge, TOWER_TYPE.TT_SCIENCELAB, 3f, 4f);
+		CreepComponent cc = Spawn(ge, CREEP_TYPE.CT_FAT);
+		cc.theCreep.walkSpeed = 0.5f;
+		// 30 - 2 at full hp, then the debuff: 28 * 0.7 = 19.6; the second hit leaves 17.6 (it was 26 * 0.7).
+		Game.Until(() => cc.theCreep.hp < 19f, 300);
+		Game.Frames(1);
+		Assert.Equal(17.6f, cc.theCreep.hp, 3);
+	}
+
 	// Issue 11 item 3 (jobs 4, 5): a creep spawned this frame, before its Start, takes a slow and is passed over by
 	// a build's re-path, which charges once; its Start paths it around the new tower.
 	[Fact]

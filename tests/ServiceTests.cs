@@ -138,6 +138,7 @@ public class ServiceTests {
 		Assert.Contains("native ad shown: n2", admob);
 		Assert.Contains("interstitial shown: i2", Output("press AdmobHelper ShowInterstitial"));
 
+		Assert.False(FBAudienceNetwork.instance.ShowInterstitial());
 		string fan = Output("press FBAudienceNetwork CreateBanner", "press FBAudienceNetwork CreateInterstitial", "press FBAudienceNetwork CreateNative");
 		Assert.Contains("audience network banner shown: fan-banner", fan);
 		Assert.True(FBAudienceNetwork.instance.IsInterstitialLoaded());
