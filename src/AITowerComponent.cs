@@ -157,8 +157,7 @@ public class AITowerComponent : MonoBehaviour
 							creepComp.weaponDamage = tDebugComp.weaponDamage[towerComp.GetTowerLevel()];
 						}
 						
-						Vector2 targetVal = towerComp.unitWaypoint;
-						creepComp.endGridAi = targetVal;
+						creepComp.endGridAi = towerComp.unitWaypoint;
 						
 						creepComp.theCreep.hp = creepComp.hp;
 						creepComp.theCreep.nonStatusAffectedHp = creepComp.hp;

@@ -1133,9 +1133,7 @@ public class GameEngine : MonoBehaviour {
 	public float maxBetweenWaveTimer;
 	public float currentBetweenWaveTimer;
 	public bool IsIngamePopupActive() {
-		bool val = true;
-		
-		return (objectPopupSellUpgrade.gameObject.activeSelf || objectPopupSellConfirm.gameObject.activeSelf || objectPopupUpgradeConfirm.gameObject.activeSelf || objectPopupNotEnoughMoney.gameObject.activeSelf == val);
+		return (objectPopupSellUpgrade.gameObject.activeSelf || objectPopupSellConfirm.gameObject.activeSelf || objectPopupUpgradeConfirm.gameObject.activeSelf || objectPopupNotEnoughMoney.gameObject.activeSelf);
 	}
 	
 	public Vector2 ForceBuilderNpcToGoToThisPos() {
@@ -1192,8 +1190,7 @@ public class GameEngine : MonoBehaviour {
 		// it along with the touch.
 		if (activeButtonUI >= 0) {
 			touchIndicatorGO = Instantiate(touchIndicatorPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-			Vector3 offsetGO = touchPos;
-			touchIndicatorGO.transform.position = offsetGO;
+			touchIndicatorGO.transform.position = touchPos;
 		}
 	}
 	
@@ -1219,8 +1216,7 @@ public class GameEngine : MonoBehaviour {
 		
 		// move the touch indicator
 		if (touchIndicatorGO != null) {
-			Vector3 offsetGO = touchPos;
-			touchIndicatorGO.transform.position = offsetGO;
+			touchIndicatorGO.transform.position = touchPos;
 			
 		}
 		
@@ -1243,8 +1239,7 @@ public class GameEngine : MonoBehaviour {
 			}
 			else {
 				touchIndicatorGO = Instantiate(touchIndicatorPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-				Vector3 offsetGO = touchPos;
-				touchIndicatorGO.transform.position = offsetGO;
+				touchIndicatorGO.transform.position = touchPos;
 				
 				TouchIndicatorComponent tic = touchIndicatorGO.GetComponent<TouchIndicatorComponent>();
 				tic.timerToStayAlive = 0.001f;

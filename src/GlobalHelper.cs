@@ -105,8 +105,7 @@ public class GlobalHelper : MonoBehaviour {
 
     public bool IsDebugMenuOpen()
     {
-        bool ret = true;
-        return DebugHelper.instance != null && DebugHelper.instance.debugMenu.activeSelf == ret;
+        return DebugHelper.instance != null && DebugHelper.instance.debugMenu.activeSelf;
     }
 
 	public void DisplaySettings ()
