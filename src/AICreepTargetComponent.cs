@@ -36,12 +36,12 @@ public class AICreepTargetComponent : MonoBehaviour
 
 						// Reads the second-to-last path entry without a count check, so
 						// finalMovePath must hold at least two points here.
-						creepComp.theCreep.currentTargetPos = (Vector2) creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 2];
+						creepComp.theCreep.currentTargetPos = creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 2];
 
 						if (creepComp.theCreep.ai.finalMovePath.Count > 2)
 						{
-							Vector3 vec2 = (Vector2) creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 1];
-							Vector3 vec3 = (Vector2) creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 2];
+							Vector3 vec2 = creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 1];
+							Vector3 vec3 = creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 2];
 
 							Vector3 vec21 = vec2 - creepComp.transform.localPosition;
 							Vector3 vec31 = vec3 - creepComp.transform.localPosition;
@@ -54,7 +54,7 @@ public class AICreepTargetComponent : MonoBehaviour
 
 							if (b <= 15 * Mathf.Deg2Rad)
 							{
-								creepComp.theCreep.currentTargetPos = (Vector2) creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 3];
+								creepComp.theCreep.currentTargetPos = creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 3];
 								creepComp.theCreep.ai.finalMovePath.RemoveAt(creepComp.theCreep.ai.finalMovePath.Count - 1);
 							}
 						}

@@ -109,7 +109,7 @@ public class TowerComponent : MonoBehaviour
 		if (GameEngine.instance.UseDebugHelperValue())
         {
             Debug.Log("222 towerType : " + towerType);
-            TowerDebugComp debugTower = (TowerDebugComp)DebugHelper.instance.debugTowerComp[(int)towerType];
+            TowerDebugComp debugTower = DebugHelper.instance.debugTowerComp[(int)towerType];
             theTower = new Tower(gameObject, debugTower.hp[0], (int)towerType, bodySprite, turretSprite, aiComponent);
             SetStats(GetTowerLevel());
             theTower.attackUnitType = (int)debugTower.attackUnitType;
@@ -156,7 +156,7 @@ public class TowerComponent : MonoBehaviour
         // StartHitAnimation during the loop.
         for (int i = aoeSplashHelperList.Count - 1; i >= 0; i--)
         {
-            AoeSplashHelper helper = (AoeSplashHelper)aoeSplashHelperList[i];
+            AoeSplashHelper helper = aoeSplashHelperList[i];
 
             if (GameEngine.instance.UpdateTimer(ref helper.theTimer))
                 StartHitAnimation(false, i);
@@ -201,7 +201,7 @@ public class TowerComponent : MonoBehaviour
 
                 if (GameEngine.instance.UseDebugHelperValue())
                 {
-                    TowerDebugComp debugTower = (TowerDebugComp)DebugHelper.instance.debugTowerComp[(int)towerType];
+                    TowerDebugComp debugTower = DebugHelper.instance.debugTowerComp[(int)towerType];
                     aoeRadiusFromTarget = debugTower.aoeTargetRadius[GetTowerLevel()];
 
                     if (towerType != TOWER_TYPE.TT_SECURITYPOST)
@@ -289,7 +289,7 @@ public class TowerComponent : MonoBehaviour
         {
             for (int i = 0; i < aiComponent.creepUnitSpawnedList.Count; i++)
             {
-                CreepComponent creepComp = (CreepComponent)aiComponent.creepUnitSpawnedList[i];
+                CreepComponent creepComp = aiComponent.creepUnitSpawnedList[i];
 
                 CreepComponent attackCreep = creepComp.theCreep.ai.currentAttackTargetCreep;
 
@@ -539,7 +539,7 @@ public class TowerComponent : MonoBehaviour
     {
         if (GameEngine.instance.UseDebugHelperValue())
         {
-            TowerDebugComp debugTower = (TowerDebugComp)DebugHelper.instance.debugTowerComp[(int)towerType];
+            TowerDebugComp debugTower = DebugHelper.instance.debugTowerComp[(int)towerType];
             if (debugTower.slowFactor.Length > 0)
                 return debugTower.slowFactor[GetTowerLevel()];
 
@@ -557,7 +557,7 @@ public class TowerComponent : MonoBehaviour
     {
         if (GameEngine.instance.UseDebugHelperValue())
         {
-            TowerDebugComp debugTower = (TowerDebugComp)DebugHelper.instance.debugTowerComp[(int)towerType];
+            TowerDebugComp debugTower = DebugHelper.instance.debugTowerComp[(int)towerType];
             if (debugTower.debuffDuration.Length > 0)
                 return debugTower.debuffDuration[GetTowerLevel()];
 
@@ -586,7 +586,7 @@ public class TowerComponent : MonoBehaviour
     {
         if (GameEngine.instance.UseDebugHelperValue())
         {
-            TowerDebugComp debugTower = (TowerDebugComp)DebugHelper.instance.debugTowerComp[(int)towerType];
+            TowerDebugComp debugTower = DebugHelper.instance.debugTowerComp[(int)towerType];
             if (debugTower.debuffDuration.Length > 0)
                 return debugTower.debuffDuration[GetTowerLevel()];
 
@@ -700,7 +700,7 @@ public class TowerComponent : MonoBehaviour
     {
         if (GameEngine.instance.UseDebugHelperValue())
         {
-            TowerDebugComp debugTower = (TowerDebugComp)DebugHelper.instance.debugTowerComp[(int)towerType];
+            TowerDebugComp debugTower = DebugHelper.instance.debugTowerComp[(int)towerType];
             theTower.weaponTimer = debugTower.weaponTimer[GetTowerLevel()];
             theTower.weaponDamage = debugTower.weaponDamage[GetTowerLevel()];
             theTower.hp = debugTower.hp[GetTowerLevel()];
