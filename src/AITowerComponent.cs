@@ -92,8 +92,8 @@ public class AITowerComponent : MonoBehaviour
 
 	/// <summary>
 	/// Returns the lowest prefab slot not yet used by a live unit. The slot is taken as creepType
-	/// minus 100. The scan restarts from the start each time a slot is found taken. If every slot
-	/// is taken it falls back to slot 0.
+	/// minus CT_SATPAM_V1. The scan restarts from the start each time a slot is found taken. If
+	/// every slot is taken it falls back to slot 0.
 	/// </summary>
 	public int GetAvailableSpawnUnit()
 	{
@@ -101,7 +101,7 @@ public class AITowerComponent : MonoBehaviour
 
 		for (int i = 0; i < creepUnitSpawnedList.Count; i++)
 		{
-			if ((int) creepUnitSpawnedList[i].creepType - 100 == curTower)
+			if ((int) creepUnitSpawnedList[i].creepType - (int) CREEP_TYPE.CT_SATPAM_V1 == curTower)
 			{
 				if (curTower < towerComp.spawnUnitPrefab.Length)
 				{

@@ -98,11 +98,11 @@ public class AStarPathfinding
 					if (GameEngine.instance.UseDebugHelperValue())
 					{
 						int curCreepType = (int) creepComp.creepType;
-						if (curCreepType == 100 ||
-						    curCreepType == 101 ||
-						    curCreepType == 102)
+						if (curCreepType == (int) CREEP_TYPE.CT_SATPAM_V1 ||
+						    curCreepType == (int) CREEP_TYPE.CT_SATPAM_V2 ||
+						    curCreepType == (int) CREEP_TYPE.CT_SATPAM_V3)
 						{
-							curCreepType = 10;
+							curCreepType = (int) CREEP_TYPE.ZOMBIE_SATPAM;
 						}
 
 						curDmg = DebugHelper.instance.debugCreepComp[curCreepType].weaponDamage;

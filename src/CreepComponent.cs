@@ -135,11 +135,11 @@ public class CreepComponent : MonoBehaviour
 		{
 			// Debug table rows 10 and 11 are shared by the three guard types and by CT_AHOK; other
 			// types index by enum value.
-			num = 11;
+			num = (int)CREEP_TYPE.ZOMBIE_AHOK;
 		}
 		else if(creepType == CREEP_TYPE.CT_SATPAM_V1 || creepType == CREEP_TYPE.CT_SATPAM_V2 || creepType == CREEP_TYPE.CT_SATPAM_V3)
 		{
-			num = 10;
+			num = (int)CREEP_TYPE.ZOMBIE_SATPAM;
 		}
 		
 		return num;

@@ -106,7 +106,7 @@ public class DebugHelper : MonoBehaviour
 		maxCreepsAllowedToSpawnedThisWave = 5;
 	
 		// Ten spawn weights, one per gameSliderZombie* slider.
-		creepSpawnPercentage = new short[10];
+		creepSpawnPercentage = new short[(int)CREEP_TYPE.CT_ENEMY_MAX];
 	
 		creepSpawnPercentage[0] = 100;
 		creepSpawnPercentage[1] = 0;
@@ -126,10 +126,10 @@ public class DebugHelper : MonoBehaviour
 	
 	// Use this for initialization
 	void Start (){
-		// Fixed at 8 towers, so GameEngine.towerPrefabs needs at least 8 entries or this loop
-		// throws.
-		debugTowerComp = new TowerDebugComp[8];
-		for(int i = 0; i < 8; i++){
+		// One entry per tower type (8), so GameEngine.towerPrefabs needs at least 8 entries or
+		// this loop throws.
+		debugTowerComp = new TowerDebugComp[(int)TOWER_TYPE.TT_MAX];
+		for(int i = 0; i < (int)TOWER_TYPE.TT_MAX; i++){
 			debugTowerComp[i] = new TowerDebugComp();
 			TowerComponent tc = GameEngine.instance.towerPrefabs[i].GetComponent<TowerComponent>();
 			
@@ -155,9 +155,9 @@ public class DebugHelper : MonoBehaviour
 				debugTowerComp[i].weaponDamage[k] = tc.weaponDamage.Length > k ? tc.weaponDamage[k] : 0;
 				debugTowerComp[i].weaponTimer[k] = tc.weaponTimer.Length > k ? tc.weaponTimer[k] : 0;
 				
-				// Tower index 7 takes its damage and timer from the unit weapon arrays,
+				// The security post takes its damage and timer from the unit weapon arrays,
 				// overwriting the values just read from weaponDamage/weaponTimer.
-				if(i == 7){
+				if(i == (int)TOWER_TYPE.TT_SECURITYPOST){
 					debugTowerComp[i].weaponDamage[k] = tc.unitWeaponDamage.Length > k ? tc.unitWeaponDamage[k] : 0;
 					debugTowerComp[i].weaponTimer[k] = tc.unitWeaponTimer.Length > k ? tc.unitWeaponTimer[k] : 0;
 					

@@ -451,7 +451,7 @@ public class GameEngine : MonoBehaviour {
 	
 	#region passing game states //=================================================================== NAME : PASSING GAME STATES
 	public int GetTotalEnemyCreep() {
-		return 10;
+		return (int)CREEP_TYPE.CT_ENEMY_MAX;
 	}
 
 	public int GetTotalBuilderCreep() {
@@ -501,7 +501,7 @@ public class GameEngine : MonoBehaviour {
 		// add up to less than the roll, creep 0 is returned.
 		int randomNumber = Random.Range (1, 100 + 1);
 		int currentNumber = 0;
-		for (int i=0; i<10; i++) {
+		for (int i=0; i<GetTotalEnemyCreep(); i++) {
 			currentNumber += (int)WaveHelper.instance.GetCreepSpawnPercentageThisWave(waveNumber, i);
 			if (randomNumber <= currentNumber)
 				return i;
