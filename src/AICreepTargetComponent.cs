@@ -47,12 +47,12 @@ public class AICreepTargetComponent : MonoBehaviour
 							Vector3 vec31 = vec3 - creepComp.transform.localPosition;
 							Vector3 vec23 = vec3 - vec2;
 
-							float a = Vector3.Dot(vec21, vec31);
+							float dot = Vector3.Dot(vec21, vec31);
 							// Mathf.Acos returns radians in 0..π, so the 15 degrees are converted
 							// before the test. A zero-length vector gives NaN, which fails it.
-							float b = Mathf.Acos(a / (vec21.magnitude * vec31.magnitude));
+							float angle = Mathf.Acos(dot / (vec21.magnitude * vec31.magnitude));
 
-							if (b <= 15 * Mathf.Deg2Rad)
+							if (angle <= 15 * Mathf.Deg2Rad)
 							{
 								creepComp.theCreep.currentTargetPos = creepComp.theCreep.ai.finalMovePath[creepComp.theCreep.ai.finalMovePath.Count - 3];
 								creepComp.theCreep.ai.finalMovePath.RemoveAt(creepComp.theCreep.ai.finalMovePath.Count - 1);
@@ -107,7 +107,7 @@ public class AICreepTargetComponent : MonoBehaviour
 		if (ValidationCheckFailed()) return;
 
 		float closestDist = Mathf.Infinity;
-		int num = -1;
+		int closestCreepIndex = -1;
 		for (int i = 0; i < GameEngine.instance.creepsList.Count; i++)
 		{
 			CreepComponent curCreepComp = GameEngine.instance.creepsList[i];
@@ -132,7 +132,7 @@ public class AICreepTargetComponent : MonoBehaviour
 							if (creepDist < closestDist)
 							{
 								closestDist = creepDist;
-								num = i;
+								closestCreepIndex = i;
 							}
 						}
 					}
@@ -140,9 +140,9 @@ public class AICreepTargetComponent : MonoBehaviour
 			}
 		}
 
-		if (num > -1 && num < GameEngine.instance.creepsList.Count)
+		if (closestCreepIndex > -1 && closestCreepIndex < GameEngine.instance.creepsList.Count)
 		{
-			creepComp.theCreep.ai.currentAttackTargetCreep = GameEngine.instance.creepsList[num];
+			creepComp.theCreep.ai.currentAttackTargetCreep = GameEngine.instance.creepsList[closestCreepIndex];
 			// A path is only requested when a target was found. With none, the target stays null
 			// and Update calls this again next frame.
 			GetNewAiPath();

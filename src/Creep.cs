@@ -98,11 +98,11 @@ public class Creep : Character
 			moveDirection = currentTargetPos - currentStartPos;
 			// Flattens the cell to an index in row-major order; for example, cell (3,2) on a
 			// 10-wide grid gives 3 + 2*10 = 23.
-			int num = (int)(currentTargetPos.x + (currentTargetPos.y * (int)GameEngine.instance.finalMaxGrids.x));
+			int gridNum = (int)(currentTargetPos.x + (currentTargetPos.y * (int)GameEngine.instance.finalMaxGrids.x));
 			// NPC units never pick a tower on their path as an attack target.
-			if(GameEngine.instance.gameGrids[num].theGameObject != null && !ai.creepComp.isNPC)
+			if(GameEngine.instance.gameGrids[gridNum].theGameObject != null && !ai.creepComp.isNPC)
 			{
-				ai.currentAttackTarget = GameEngine.instance.gameGrids[num].theGameObject.GetComponent<TowerComponent>();
+				ai.currentAttackTarget = GameEngine.instance.gameGrids[gridNum].theGameObject.GetComponent<TowerComponent>();
 			}
 		}
 	}

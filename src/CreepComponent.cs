@@ -156,16 +156,16 @@ public class CreepComponent : MonoBehaviour
 	
 	public void SetSpeedValue(float val, float dur)
 	{
-		// Speed changes apply only when canstatus (immune to destats) is false; SetHealthValue uses the same test.
-		bool canstatus = immuneToDestats;
+		// Speed changes apply only to a creep that is not immune to destats; SetHealthValue uses the same test.
+		bool isImmune = immuneToDestats;
 		if(GameEngine.instance.UseDebugHelperValue())
     	{	
     		int num = GetDebugCreepNum();
 			CreepDebugComp debug = DebugHelper.instance.debugCreepComp[num];
-    		canstatus = debug.immuneToDestats;
+    		isImmune = debug.immuneToDestats;
 		}
 		// A value of 1 is the neutral reset and is ignored here; expiry is handled inside Creep.
-		if(!canstatus && val != 1f)
+		if(!isImmune && val != 1f)
 		{
 			theCreep.SetSpeedValue(val, dur);
 		}
@@ -173,14 +173,14 @@ public class CreepComponent : MonoBehaviour
 	
 	public void SetHealthValue(float val, float dur, bool wearCustomeOnBuff=false)
 	{
-		bool canstatus = immuneToDestats;
+		bool isImmune = immuneToDestats;
 		if(GameEngine.instance.UseDebugHelperValue())
     	{	
     		int num = GetDebugCreepNum();
 			CreepDebugComp debug = DebugHelper.instance.debugCreepComp[num];
-    		canstatus = debug.immuneToDestats;
+    		isImmune = debug.immuneToDestats;
 		}
-		if(!canstatus && val != 1f)
+		if(!isImmune && val != 1f)
 		{
 			theCreep.SetHealthValue(val, dur);
 			if(wearCustomeOnBuff)

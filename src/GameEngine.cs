@@ -966,20 +966,20 @@ public class GameEngine : MonoBehaviour {
 	public PopupUIHelper objectPopupNotEnoughMoney;
 	public TowerComponent activePopupTowerComponent;
 
-	public void DisplayPopUpSellUpgrade(bool display, TowerComponent towerHelper) {
+	public void DisplayPopUpSellUpgrade(bool display, TowerComponent towerComp) {
 		GlobalHelper.instance.PlaySoundUiClick();
 
-		activePopupTowerComponent = towerHelper;
+		activePopupTowerComponent = towerComp;
 		if (display) {
 			Vector2 finalOffset = objectPopupSellUpgrade.offsetAbove;
 			// The popup is placed below towers in the upper half and above towers in the lower
 			// half, so it stays on screen. The grid position is converted to UI units through
 			// distancePerGrid.
-			if (towerHelper.transform.localPosition.y < 0f) {
+			if (towerComp.transform.localPosition.y < 0f) {
 				finalOffset = objectPopupSellUpgrade.offsetBelow;
 			}
 			
-			objectPopupSellUpgrade.transform.localPosition = new Vector2(finalOffset.x + (towerHelper.transform.localPosition.x + touchGridBottomLeft.x) * objectPopupSellUpgrade.distancePerGrid, finalOffset.y + (towerHelper.transform.localPosition.y + touchGridBottomLeft.y-1) * objectPopupSellUpgrade.distancePerGrid);
+			objectPopupSellUpgrade.transform.localPosition = new Vector2(finalOffset.x + (towerComp.transform.localPosition.x + touchGridBottomLeft.x) * objectPopupSellUpgrade.distancePerGrid, finalOffset.y + (towerComp.transform.localPosition.y + touchGridBottomLeft.y-1) * objectPopupSellUpgrade.distancePerGrid);
 		}	
 		objectPopupSellUpgrade.gameObject.SetActive(display);
 	}
