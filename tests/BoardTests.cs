@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-9 of shared/DESIGN.md through the scenes Player builds and its input lines.
+// The board's play (start, waves, paths, building, fights, guards, the tower popup, speed, scrolling)
+// through the scenes Player builds and its input lines.
 public class BoardTests {
 	// A creep spawned at creepSpawnPos the way GameEngine.Update spawns one; its Start runs next frame.
 	static CreepComponent Spawn(CREEP_TYPE type) {
@@ -29,7 +30,7 @@ public class BoardTests {
 		return GameEngine.instance.gameGrids[GameEngine.instance.GetGridNum(x, y)];
 	}
 
-	// Job 1: Title, play: Gameplay with its grid, the money label at 20, the countdown bar sliding in.
+	// Title, play: Gameplay with its grid, the money label at 20, the countdown bar sliding in.
 	[Fact]
 	public void PlayLoadsGameplayWithGridMoneyAndCountdown() {
 		Game.Title();
@@ -46,7 +47,7 @@ public class BoardTests {
 		Assert.True(ge.countdownBarObject.transform.localPosition.x > x);
 	}
 
-	// Job 2: bar in (money paid, wave up), lights 3-2-1-Start, bar out, wave spawns its count, next countdown.
+	// Bar in (money paid, wave up), lights 3-2-1-Start, bar out, wave spawns its count, next countdown.
 	[Fact]
 	public void WaveRunsCountdownSpawnsItsCountAndComesAgain() {
 		GameEngine ge = Game.Play();
@@ -73,7 +74,7 @@ public class BoardTests {
 		Assert.Equal("Countdown_Light_3", ge.countdownSprite.spriteName);
 	}
 
-	// Job 2: the enemy HP multiplier rises every 5 waves, and after wave 50 the number wraps to 1.
+	// The enemy HP multiplier rises every 5 waves, and after wave 50 the number wraps to 1.
 	[Fact]
 	public void HpMultiplierRisesEveryFifthWaveAndWaveWrapsAfterFifty() {
 		GameEngine ge = Game.Play();
@@ -90,7 +91,7 @@ public class BoardTests {
 		Assert.Equal(cc.hp * 11f, cc.theCreep.hp);
 	}
 
-	// Job 3: A* walks around a tower from spawn to target; arriving costs moneyLostPerMiss; money <= 0 ends the game.
+	// A* walks around a tower from spawn to target; arriving costs moneyLostPerMiss; money <= 0 ends the game.
 	[Fact]
 	public void CreepPathsAroundTowerAndItsArrivalCostsMoneyUntilGameOver() {
 		GameEngine ge = Game.Play();
@@ -117,7 +118,7 @@ public class BoardTests {
 		Assert.True(ge.endGameObjectMeter.activeSelf);
 	}
 
-	// Job 4: button, tap: booked marker, the builder builds, money taken, creeps re-path; too little money: popup; empty tap moves the builder.
+	// Button, tap: booked marker, the builder builds, money taken, creeps re-path; too little money: popup; empty tap moves the builder.
 	[Fact]
 	public void TapBooksTowerThatBuilderBuilds() {
 		GameEngine ge = Game.Play();
@@ -147,7 +148,7 @@ public class BoardTests {
 		Assert.Single(ge.towersList);
 		Assert.Equal(4f, Money());
 
-		// Issue 11 item 4: a second booking on the same cell, and one on a padding cell, build nothing and cost nothing.
+		// A second booking on the same cell, and one on a padding cell, build nothing and cost nothing.
 		PlayerComponent.instance.SetBuildMoney(20f);
 		Game.Run("press GameEngine NotEnoughMoneyOk", "press GameEngine UnitButtonPressed02", "tap 7 2", "press GameEngine UnitButtonPressed01", "tap 7 2", "press GameEngine UnitButtonPressed01", "tap 0 3");
 		Assert.Equal(3, ge.towersQueueList.Count);
@@ -157,7 +158,7 @@ public class BoardTests {
 		Assert.Equal(12f, Money());
 	}
 
-	// Job 5: a tower kills a creep in range; it leaves with a destroy effect that clears itself and pays its kill drop.
+	// A tower kills a creep in range; it leaves with a destroy effect that clears itself and pays its kill drop.
 	[Fact]
 	public void TowerKillsCreepThatPaysItsDrop() {
 		GameEngine ge = Game.Play();
@@ -179,7 +180,7 @@ public class BoardTests {
 		Assert.True(fx == null);
 	}
 
-	// Job 6: the security post spawns a guard (with its level's unit hp) that chases an enemy in its radius and damages it.
+	// The security post spawns a guard (with its level's unit hp) that chases an enemy in its radius and damages it.
 	[Fact]
 	public void SecurityPostGuardChasesAndDamagesEnemy() {
 		GameEngine ge = Game.Play();
@@ -198,7 +199,7 @@ public class BoardTests {
 		Assert.Equal(post.unitHP[1], guard.theCreep.hp);
 	}
 
-	// Job 7: tap a tower: sell/upgrade popup; upgrade with stats, not-enough-money, no upgrade past the last level, no closes; sell pays back.
+	// Tap a tower: sell/upgrade popup; upgrade with stats, not-enough-money, no upgrade past the last level, no closes; sell pays back.
 	[Fact]
 	public void TowerPopupUpgradesAndSells() {
 		GameEngine ge = Game.Play();
@@ -247,7 +248,7 @@ public class BoardTests {
 		Assert.False(ge.IsIngamePopupActive());
 	}
 
-	// Job 8: the speed button cycles 1x, 2x, 4x, 1x; back to the title at 2x, the next game runs at 1x (issue 11 item 6).
+	// The speed button cycles 1x, 2x, 4x, 1x; back to the title at 2x, the next game runs at 1x.
 	[Fact]
 	public void SpeedButtonCycles() {
 		GameEngine ge = Game.Play();
@@ -261,7 +262,7 @@ public class BoardTests {
 		Assert.Equal("1xspeed", GameEngine.instance.spriteSpeed.spriteName);
 	}
 
-	// Job 9: a drag scrolls the map, creep, tower and NPC anchors together, clamped to the scroll bounds.
+	// A drag scrolls the map, creep, tower and NPC anchors together, clamped to the scroll bounds.
 	[Fact]
 	public void DragScrollsAnchorsWithinBounds() {
 		GameEngine ge = Game.Play();

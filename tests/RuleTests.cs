@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The rules that the tower and creep jobs (3, 4, 5, 6, 14 of shared/DESIGN.md) rest on, as issues 8 and 11 mended them.
+// The rules that paths, building, fights, guards and the debug values rest on.
 public class RuleTests {
 	// The Gameplay scene with no wave creeps, so that only a test's own creeps walk.
 	static GameEngine Play(bool debug = false) {
@@ -29,7 +29,7 @@ public class RuleTests {
 		return ge.gameGrids[ge.GetGridNum((int)x, (int)y)].theGameObject.GetComponent<TowerComponent>();
 	}
 
-	// Issue 8 item 6, A* (job 3): the path goes around towers by the shortest detour, f kept in step with g.
+	// A*: the path goes around towers by the shortest detour, f kept in step with g.
 	[Fact]
 	public void PathGoesAroundTowersByTheShortestDetour() {
 		GameEngine ge = Play();
@@ -44,7 +44,7 @@ public class RuleTests {
 			Assert.Null(ge.gameGrids[ge.GetGridNum((int)cell.x, (int)cell.y)].theGameObject);
 	}
 
-	// Issue 8 item 2 (jobs 5, 14): the slow and the health debuff land on non-immune creeps only, with and without debug values.
+	// The slow and the health debuff land on non-immune creeps only, with and without debug values.
 	[Fact]
 	public void DebuffsSkipExactlyTheImmuneCreeps() {
 		foreach (bool debug in new[] { false, true }) {
@@ -68,7 +68,7 @@ public class RuleTests {
 		}
 	}
 
-	// Issue 8 items 3, 4 (job 5): a slowed creep at a tower waits weaponTimer / 0.5, once, until the slow ends.
+	// A slowed creep at a tower waits weaponTimer / 0.5, once, until the slow ends.
 	[Fact]
 	public void SlowStretchesTheAttackTimerOnce() {
 		GameEngine ge = Play();
@@ -104,7 +104,7 @@ public class RuleTests {
 		Assert.Equal(new[] { 2.0, 2.0, 2.0, 1.0 }, gaps);
 	}
 
-	// Issue 8 items 7, 8 (job 5): towers target only the unit types they attack, and face a target on them down.
+	// Towers target only the unit types they attack, and face a target on them down.
 	[Fact]
 	public void TowersTargetTheirUnitTypesAndFaceThem() {
 		GameEngine ge = Play();
@@ -122,7 +122,7 @@ public class RuleTests {
 		Assert.False(bamboo.turretSprite.FlipX);
 	}
 
-	// Issue 8 item 5 (jobs 6, 14): with debug values the guard's chase follows the debug attack-guard value, not the field.
+	// With debug values the guard's chase follows the debug attack-guard value, not the field.
 	[Fact]
 	public void GuardChaseFollowsTheDebugAttackValue() {
 		GameEngine ge = Play(true);
@@ -144,7 +144,7 @@ public class RuleTests {
 		Assert.InRange(gap(), 0f, 0.05f);
 	}
 
-	// Issue 8 item 1, issue 11 items 1, 2 (jobs 3, 5): a killed creep, under the health debuff too, pays its drop
+	// A killed creep, under the health debuff too, pays its drop
 	// (the debug table's with debug values) once removed; one that reaches the goal is charged its miss once,
 	// whether its steps land on the goal (2.5 cells a second) or the goal meets it first (0.16).
 	[Fact]
@@ -172,7 +172,7 @@ public class RuleTests {
 		}
 	}
 
-	// Issue 17 find 2 (job 5): under the lab's health debuff a hit comes off the scaled hp and the next frame keeps it.
+	// Under the lab's health debuff a hit comes off the scaled hp and the next frame keeps it.
 	[Fact]
 	public void HealthDebuffedCreepKeepsTheHpAHitLeaves() {
 		GameEngine ge = Play();
@@ -185,7 +185,7 @@ public class RuleTests {
 		Assert.Equal(17.6f, cc.theCreep.hp, 3);
 	}
 
-	// Issue 11 item 3 (jobs 4, 5): a creep spawned this frame, before its Start, takes a slow and is passed over by
+	// A creep spawned this frame, before its Start, takes a slow and is passed over by
 	// a build's re-path, which charges once; its Start paths it around the new tower.
 	[Fact]
 	public void SlowAndBuildPassOverACreepNotStartedYet() {

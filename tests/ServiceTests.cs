@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Jobs 10-14 of shared/DESIGN.md (game over, saves, donate, ads, debug menu) and the wave rules they rest on.
+// Game over, saves, donate, ads and the debug menu, and the wave rules they rest on.
 public class ServiceTests {
 	// What the game prints while the lines run.
 	static string Output(params string[] lines) {
@@ -23,7 +23,7 @@ public class ServiceTests {
 		return File.ReadAllText(Path.Combine(Application.persistentDataPath, "player.txt"));
 	}
 
-	// Job 10: the game over screen's labels and high score, then each of its buttons.
+	// The game over screen's labels and high score, then each of its buttons.
 	[Fact]
 	public void GameOverScreenShowsTheScoreAndItsButtonsWork() {
 		GameEngine ge = Game.Play();
@@ -69,7 +69,7 @@ public class ServiceTests {
 		Assert.Equal("Title", Host.SceneName);
 	}
 
-	// Jobs 10, 11: the title's Facebook button logs in, saves the id and hides itself; high score, donated
+	// The title's Facebook button logs in, saves the id and hides itself; high score, donated
 	// flag and id saved in one run are loaded in the next, whose title logs the id back in.
 	[Fact]
 	public void SavedValuesAreLoadedOnTheNextRun() {
@@ -93,7 +93,7 @@ public class ServiceTests {
 		Assert.Equal("100001", PlayerComponent.instance.fbid);
 	}
 
-	// Job 12: the donate page and the purchase: declined changes nothing; paid donates, saves and stops the ads.
+	// The donate page and the purchase: declined changes nothing; paid donates, saves and stops the ads.
 	[Fact]
 	public void DonatingMarksThePlayerDonatedAndRetryShowsNoAd() {
 		GameEngine ge = Game.Play();
@@ -113,7 +113,7 @@ public class ServiceTests {
 		Assert.Equal(2, GlobalHelper.instance.timeToWatchVideoAd);
 	}
 
-	// Job 13: retries show interstitial, interstitial, then the rewarded video, whose end shows an interstitial.
+	// Retries show interstitial, interstitial, then the rewarded video, whose end shows an interstitial.
 	[Fact]
 	public void RetriesRotateInterstitialsAndTheRewardedVideo() {
 		GameEngine ge = Game.Play();
@@ -126,7 +126,7 @@ public class ServiceTests {
 		Assert.Equal(2, GlobalHelper.instance.timeToWatchVideoAd);
 	}
 
-	// Job 13: new Admob ids from the server and the Audience Network's three formats each end loaded.
+	// New Admob ids from the server and the Audience Network's three formats each end loaded.
 	[Fact]
 	public void AdsFromBothNetworksLoad() {
 		Game.Play();
@@ -146,7 +146,7 @@ public class ServiceTests {
 		Assert.Contains("audience network interstitial shown", Output("press FBAudienceNetwork ShowInterstitial"));
 	}
 
-	// Job 14: the debug menu pauses, its submenus show and edit the values, exit restarts, continue resumes.
+	// The debug menu pauses, its submenus show and edit the values, exit restarts, continue resumes.
 	[Fact]
 	public void DebugMenuEditsTuningValuesAndRestartsOrResumes() {
 		GameEngine ge = Game.Play(debug: true);
@@ -162,12 +162,12 @@ public class ServiceTests {
 		Assert.Equal(4f, dh.debugCreepComp[(int)CREEP_TYPE.CT_FAT].walkSpeed);
 		Assert.Equal("4", dh.npcSliderWalkSpeed.label.text);
 		Assert.Equal("True", dh.npcButtonImmuneToDestats.label.text);
-		// Issue 8, item 9: another NPC's selection shows its own values.
+		// Another NPC's selection shows its own values.
 		Game.Run("press DebugMenu SetNPCActive NPCCourier");
 		Assert.Equal("3", dh.npcSliderWalkSpeed.label.text);
 		Assert.Equal("False", dh.npcButtonImmuneToDestats.label.text);
 
-		// Issue 12: the builder's walk speed, saved from its row.
+		// The builder's walk speed, saved from its row.
 		Game.Run("press DebugMenu SetNPCActive NPCAhok", "press npcSliderWalkSpeed OnValueChange 0.5", "press DebugMenu SaveNPCMenu");
 
 		Game.Run("press DebugMenu ShowTowerMenu", "press DebugMenu SetNPCActive TowerIcecube");
@@ -200,7 +200,7 @@ public class ServiceTests {
 		Assert.All(ge.creepsList, cc => Assert.Equal(CREEP_TYPE.CT_BIGBOSS, cc.creepType));
 	}
 
-	// Rule (issue 11 item 5): a wave that outlasts the between-wave timer is counted down once; its last creeps
+	// Rule: a wave that outlasts the between-wave timer is counted down once; its last creeps
 	// leaving during the next countdown do not count down another.
 	[Fact]
 	public void AWaveOutlastingItsTimerIsCountedDownOnce() {
@@ -217,7 +217,7 @@ public class ServiceTests {
 		Assert.True(WaveHelper.instance.totalEnemySpawnedThisWave > 0);
 	}
 
-	// Rules (issue 6): the budget counts the full pass after a wrap; spawning stops at the wave's count.
+	// Rules: the budget counts the full pass after a wrap; spawning stops at the wave's count.
 	[Fact]
 	public void BudgetCountsWrappedPassesAndSpawningStopsAtTheCount() {
 		GameEngine ge = Game.Play();
