@@ -106,7 +106,7 @@ public class DebugHelper : MonoBehaviour
 		maxCreepsAllowedToSpawnedThisWave = 5;
 	
 		// Ten spawn weights, one per gameSliderZombie* slider.
-		creepSpawnPercentage = new short[(int)CREEP_TYPE.CT_ENEMY_MAX];
+		creepSpawnPercentage = new short[GameEngine.instance.GetTotalEnemyCreep()];
 	
 		creepSpawnPercentage[0] = 100;
 		creepSpawnPercentage[1] = 0;
